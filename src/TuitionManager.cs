@@ -85,7 +85,7 @@ public class TuitionManager {
             return;
         }
 
-        if (tuitionInfo.tuitionSituate == SHOW_SITUATE_TYPE.SHOW_LEVEL_BEGIN_TYPE) {
+        if (tuitionInfo.tuitionSituate == SHOW_SITUATE_TYPE.SHOW_LEVEL_SCENE_TYPE) {
             CreateTuition();
         }
 

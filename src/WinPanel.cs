@@ -78,12 +78,12 @@ public class WinPanel : MonoBehaviour
     private void GetRewardGoods()
     {
         // Only three-star wins give a heart. The level reward is added only while getReward is 0
-        // and rewardType is above SHOP_PROP_INVALID_TYPE.
+        // and rewardType is above SHOP_PROP_EMPTY_TYPE.
         if (getStarNum >= 3)
         {
             UserInstanse.GetInstance().AddPlayerPower(1);
             LevelInfo info = UserInstanse.GetInstance().LevelData[UserInstanse.GetInstance().GetChooseBarrIndex()];
-            if (info.getReward != 1 && info.rewardType > SHOP_PROP_TYPE.SHOP_PROP_INVALID_TYPE && info.getReward == 0)
+            if (info.getReward != 1 && info.rewardType > SHOP_PROP_TYPE.SHOP_PROP_EMPTY_TYPE && info.getReward == 0)
             {
                 UserInstanse.GetInstance().AddKindPropNum(info.rewardType, info.rewardNum);
             }
@@ -126,7 +126,7 @@ public class WinPanel : MonoBehaviour
 
         // The reward icon shows whatever the star count; it is granted only in GetRewardGoods.
         LevelInfo info = UserInstanse.GetInstance().LevelData[UserInstanse.GetInstance().GetChooseBarrIndex()];
-        if (info.getReward != 1 && info.rewardType > SHOP_PROP_TYPE.SHOP_PROP_INVALID_TYPE)
+        if (info.getReward != 1 && info.rewardType > SHOP_PROP_TYPE.SHOP_PROP_EMPTY_TYPE)
         {
             isShow = true;
             goodSprite.spriteName = Configuration.GetKindPropSpriteName(info.rewardType);

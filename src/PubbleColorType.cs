@@ -1,0 +1,45 @@
+/// <summary>
+/// Bubble kinds. The level files use these numbers, and a prefab's index is the value - 1.
+/// </summary>
+public enum PubbleColorType
+{
+    PUBBLE_EMPTY_TYPE = 0,
+
+    PUBBLE_YELLOW_TYPE = 1,
+    PUBBLE_ORANGE_TYPE = 2,
+    PUBBLE_CYAN_TYPE = 3,
+    PUBBLE_PURPLE_TYPE = 4,
+    PUBBLE_BLUE_TYPE = 5,
+    PUBBLE_GREEN_TYPE = 6,
+    PUBBLE_RED_TYPE = 7,
+
+    PUBBLE_FIRE_TYPE = 8,
+    PUBBLE_CROSS_TYPE = 9,
+
+    PUBBLE_THUNDER_TYPE = 10,
+    PUBBLE_SNOW_TYPE = 11,
+    PUBBLE_LIGHT_TYPE = 12,
+    PUBBLE_ENERGY_TYPE = 13,
+    PUBBLE_MONEY_TYPE = 14,
+    PUBBLE_DROP_ASSIM_TYPE = 15,
+    PUBBLE_DROP_BREED_TYPE = 16,
+    PUBBLE_DROP_DYE_TYPE = 17,
+    PUBBLE_DROP_FIRE_TYPE = 18,
+    PUBBLE_DROP_ICE_TYPE = 19,
+
+    PUBBLE_HELP_1_TYPE = 20,
+    PUBBLE_HELP_2_TYPE = 21,
+    PUBBLE_HELP_3_TYPE = 22,
+    PUBBLE_HELP_EAGLE_TYPE = PUBBLE_HELP_1_TYPE,
+    PUBBLE_HELP_ZEBRA_TYPE = PUBBLE_HELP_2_TYPE,
+    PUBBLE_HELP_LION_TYPE = PUBBLE_HELP_3_TYPE,
+
+    PUBBLE_CRUSH_PROP_TYPE = 23,
+
+    //关卡文件中的空格
+    PUBBLE_NULL_TYPE = 24,
+
+    //boss临时赋予的状态, 没有对应的prefab
+    PUBBLE_BOSS1_SNOW_TYPE = 25,
+    PUBBLE_BOSS3_CLOD_TYPE = 26,
+}

@@ -95,8 +95,8 @@ public static class PlayWorld
 
 		GameObject root = At("UI Root", null, -10, 0);
 		root.tag = "UIRoot";
-		root.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 		UI(Build.Go("UILayer", root));
+		root.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 	}
 
 	static GameObject Bubble(PubbleColorType type)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -114,19 +113,11 @@ static class Program
 		return words;
 	}
 
-	// The stand-in keeps its live objects and children internal; show reads them.
-	const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-
 	static IEnumerable<Transform> Roots()
 	{
-		foreach (GameObject go in ((List<GameObject>)typeof(GameObject).GetField("Live", Hidden).GetValue(null)).ToArray())
-			if (go != null && go.transform.parent == null)
-				yield return go.transform;
-	}
-
-	static IEnumerable<Transform> Children(Transform t)
-	{
-		return ((List<Transform>)typeof(Transform).GetField("children", Hidden).GetValue(t)).ToArray();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null)
+				yield return t;
 	}
 
 	static void Show(Transform t, string indent)
@@ -144,7 +135,7 @@ static class Program
 		if (bubble != null)
 			line.Append(string.Format(CultureInfo.InvariantCulture, " {0} ({1:0.##}, {2:0.##})", bubble.baseBubbleType, t.position.x, t.position.y));
 		Console.WriteLine(line);
-		foreach (Transform child in Children(t))
+		foreach (Transform child in t)
 			Show(child, indent + "  ");
 	}
 }

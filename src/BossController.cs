@@ -21,7 +21,7 @@ public class BossController : MonoBehaviour {
     }
 
     public bool isBossLiveState() {
-        return false;
+        return true;
     }
 
     public void SlideOutBoss() {

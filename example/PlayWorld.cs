@@ -61,7 +61,7 @@ public static class PlayWorld
 		Build.Add<ManageBottomBubble>(logic);
 		Build.Add<ManagerPool>(logic);
 		Build.Add<CollideParam>(logic);
-		Build.Child<EmitterController>(logic, "EmitterController");
+		Build.Add<Animator>(Build.Child<EmitterController>(logic, "EmitterController").gameObject);
 
 		// SlidePlayPanel sends PlayModelInterface to its own object, so PlayModelLogic (and the
 		// BossController it removes) share the board.
@@ -87,7 +87,9 @@ public static class PlayWorld
 		GameObject touch = At("TouchManager", play, 0, 1.2f, -4);
 		touch.transform.localScale = new Vector3(7.68f, 12.8f, 0.2f);
 		Build.Add<BoxCollider>(touch);
-		Build.Add<TouchManager>(touch).drawLineScript = Build.Child<DrawLinePoint>(play, "DrawLinePoint");
+		DrawLinePoint line = Build.Child<DrawLinePoint>(play, "DrawLinePoint");
+		line.linePointPrefab = Host.Template(() => Build.Add<SpriteRenderer>(Build.Go("LinePoint")).gameObject);
+		Build.Add<TouchManager>(touch).drawLineScript = line;
 		GameObject exchange = At("ExChangeButton", play, -1.4f, -5.1f, -5);
 		exchange.transform.localScale = new Vector3(1.2f, 1.2f, 0.2f);
 		Build.Add<BoxCollider>(exchange);

@@ -1,12 +1,167 @@
-// placeholder: filled by the issue "Shooting, winning and losing: StrikeObject, DrawLinePoint and EmitterController"
 using UnityEngine;
 
+/// <summary>
+/// The launcher. It carries the loaded bubble as its child, flies it along the shot and bounces it
+/// off the borders. Landings are found with three rays per frame, one through the centre and one on
+/// each side a bubble radius apart, so every bubble the flying sphere touches is seen.
+/// </summary>
 public class StrikeObject : MonoBehaviour {
+
+    private const float shootSpeed = 18f;
+    private const float bubbleRadius = BubbleGenerate.bubble_radius / 2f;
 
     public GameObject markShootPubleObject;
     public bool isShooting;
     public bool isBurstSelf;
 
+    private Vector3 restLocalPosition;
+    private Vector3 shootDir;
+    private float leftLimitX;
+    private float rightLimitX;
+    private SphereCollider myCollider;
+    private bool isCrossCounted;
+
+    void Awake() {
+        restLocalPosition = transform.localPosition;
+        myCollider = GetComponent<SphereCollider>();
+    }
+
+    void Start() {
+        leftLimitX = GameObject.Find("LeftBorder").transform.position.x + bubbleRadius;
+        rightLimitX = GameObject.Find("RightBorder").transform.position.x - bubbleRadius;
+    }
+
     public void ShootBubble(Vector3 dir) {
+        shootDir = dir;
+        isShooting = true;
+        isCrossCounted = false;
+        PubbleColorType type = GetShootType();
+        if (type == PubbleColorType.PUBBLE_FIRE_TYPE) {
+            PlayUIScript.Instance.ChangePropLabelNum(SHOP_PROP_TYPE.SHOP_PROP_FIRE_TYPE, true);
+        } else if (type == PubbleColorType.PUBBLE_CROSS_TYPE) {
+            PlayUIScript.Instance.ChangePropLabelNum(SHOP_PROP_TYPE.SHOP_PROP_CROSS_TYPE, true);
+        }
+    }
+
+    private PubbleColorType GetShootType() {
+        return markShootPubleObject.GetComponent<BubbleBaseScript>().baseBubbleType;
+    }
+
+    void Update() {
+        if (!isShooting) {
+            return;
+        }
+        float moveDis = shootSpeed * Time.deltaTime;
+        if (myCollider.enabled && CheckLanding(moveDis)) {
+            return;
+        }
+        Vector3 pos = transform.position + shootDir * moveDis;
+        if (pos.x < leftLimitX) {
+            pos.x = 2 * leftLimitX - pos.x;
+            shootDir.x = -shootDir.x;
+        } else if (pos.x > rightLimitX) {
+            pos.x = 2 * rightLimitX - pos.x;
+            shootDir.x = -shootDir.x;
+        }
+        transform.position = pos;
+    }
+
+    /// <summary>
+    /// Finds the nearest bubble or top panel met within this frame's move, and lands there. A cross
+    /// bursts the bubbles it meets and lands only at the top.
+    /// </summary>
+    private bool CheckLanding(float moveDis) {
+        Vector3 pos = transform.position;
+        Vector3 side = new Vector3(-shootDir.y, shootDir.x, 0) * bubbleRadius;
+        Vector3[] origins = new Vector3[] { pos, pos + side, pos - side };
+        Collider topCollider = BubbleGenerate.Instance.markTopPanel.GetComponentInChildren<BoxCollider>();
+        bool isCross = GetShootType() == PubbleColorType.PUBBLE_CROSS_TYPE;
+        GameObject landObject = null;
+        float landDis = moveDis;
+        foreach (Vector3 origin in origins) {
+            foreach (RaycastHit hit in Physics.RaycastAll(origin, shootDir, moveDis)) {
+                float dis = hit.distance;
+                if (hit.collider != topCollider) {
+                    BubbleBaseScript hitScript = hit.collider.GetComponent<BubbleBaseScript>();
+                    if (hitScript == null || hit.collider.tag != "Play Object" || !hitScript.IsValid()) {
+                        continue;
+                    }
+                    if (isCross) {
+                        CrossBurstBubble(hitScript);
+                        continue;
+                    }
+                    dis = ContactDistance(pos, hit.collider.transform.position);
+                }
+                if (dis <= landDis) {
+                    landDis = dis;
+                    landObject = hit.collider.gameObject;
+                }
+            }
+        }
+        if (landObject == null) {
+            return false;
+        }
+        transform.position = pos + shootDir * landDis;
+        LandBubble(landObject, landObject == topCollider.gameObject);
+        return true;
+    }
+
+    /// <summary>
+    /// How far the shot moves before its sphere touches the bubble at center: 0 if they already
+    /// overlap.
+    /// </summary>
+    private float ContactDistance(Vector3 pos, Vector3 center) {
+        float ox = pos.x - center.x;
+        float oy = pos.y - center.y;
+        float b = ox * shootDir.x + oy * shootDir.y;
+        float c = ox * ox + oy * oy - 4 * bubbleRadius * bubbleRadius;
+        if (c <= 0) {
+            return 0;
+        }
+        return -b - Mathf.Sqrt(Mathf.Max(0f, b * b - c));
+    }
+
+    private void CrossBurstBubble(BubbleBaseScript script) {
+        if (!isCrossCounted) {
+            isCrossCounted = true;
+            BubbleGenerate.Instance.CrossCheckBurstTimes();
+        }
+        script.isMarkBurst = true;
+        BubbleGenerate.Instance.RemoveScript(script);
+        script.BurstBubble();
+        BubbleGenerate.Instance.CheckAllNeedDropBubble();
+    }
+
+    private void LandBubble(GameObject other, bool isTop) {
+        isShooting = false;
+        GameObject shot = markShootPubleObject;
+        BubbleBaseScript shotScript = shot.GetComponent<BubbleBaseScript>();
+        shot.transform.parent = BubbleGenerate.Instance.transform;
+        shot.layer = LayerMask.NameToLayer("PlayObject");
+        shot.tag = "Play Object";
+        shot.GetComponent<SphereCollider>().enabled = true;
+
+        if (isBurstSelf) {
+            BubbleGenerate.Instance.GenerateDragTailEffect(shot.transform.position);
+            shotScript.SimpleBurst();
+        } else if (!isTop) {
+            shotScript.ICollideOtherBubble(other, shootDir, transform.position);
+        } else if (shotScript is BubblePropScript) {
+            if (shotScript.baseBubbleType == PubbleColorType.PUBBLE_CROSS_TYPE) {
+                ((BubblePropScript)shotScript).PropObjectCollidedTopLimit(other);
+                shotScript.SimpleBurst();
+            } else {
+                BubbleGenerate.Instance.AddToArrScript(shotScript);
+                ((BubblePropScript)shotScript).PropObjectCollidedTopLimit(other);
+            }
+        } else {
+            shotScript.ICollideTopMargin();
+        }
+
+        transform.localPosition = restLocalPosition;
+        if (!isBurstSelf) {
+            PlayModelLogic.Instance.ManageKindModelLogic();
+        }
+        StrikeManager.Instance.InitFirstBubble();
     }
 }

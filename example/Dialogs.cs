@@ -20,6 +20,8 @@ static class Dialogs
 		Gift("OneGiftPanel", SHOP_PROP_TYPE.SHOP_ONE_GIFT_TYPE);
 		Host.RegisterPrefab(Dlg + "new_baoxiangUI/baoxiang_UI", StarBox);
 		Host.RegisterPrefab("Prefabs/Tip/GoodsTipPrefab", GoodsTip);
+		Host.RegisterPrefab(Dlg + "new_guankaxuanze/keepResourece/StartPanel", BarrFront);
+		Host.RegisterPrefab(Dlg + "new_xinshou/keepResourece/TuitionPanel", Tuition);
 	}
 
 	static T Root<T>(string name) where T : Component
@@ -151,5 +153,38 @@ static class Dialogs
 		tip.propSprite = Build.Sprite(tip.gameObject, "prop");
 		tip.labelTip = Build.Label(tip.gameObject, "tip");
 		return tip.gameObject;
+	}
+
+	static GameObject BarrFront()
+	{
+		BarrFrontDlg dlg = Root<BarrFrontDlg>("StartPanel");
+		GameObject go = dlg.gameObject;
+		dlg.barrLabel = Build.Label(go, "barrLabel");
+		GameObject props = Build.Go("props", go);
+		for (int i = 1; Configuration.Instance.GetBarrFrontInfoByIndex(i) != null; i++)
+		{
+			PropItem item = Build.Child<PropItem>(props, "prop" + i);
+			GameObject p = item.gameObject;
+			item.iconSp = Build.Add<UISprite>(p);
+			Build.Add<UIButton>(p);
+			Build.Add<UIButtonScale>(p);
+			item.prop_Num_Label = Build.Label(p, "num");
+			item.selectMarkObject = Build.Go("select", p);
+			item.lockMarkObject = Build.Go("lock", p);
+			item.buyButtonObject = Build.Go("buy", p);
+			item.priceObject = Build.Label(p, "price", Configuration.Instance.GetBarrFrontInfoByIndex(i).itemPrice.ToString()).gameObject;
+		}
+		UITexture tip = Build.Child<UITexture>(go, "TipGroundTexture");
+		tip.enabled = false;
+		Build.Label(tip.gameObject, "tip").enabled = false;
+		return go;
+	}
+
+	static GameObject Tuition()
+	{
+		TuitionPanel panel = Root<TuitionPanel>("TuitionPanel");
+		panel.descLabel = Build.Label(panel.gameObject, "desc");
+		panel.propSprite = Build.Sprite(panel.gameObject, "prop");
+		return panel.gameObject;
 	}
 }

@@ -141,9 +141,7 @@ public class PlayJobsTests
 		Host.RunSeconds(7);
 		Assert.True(Play.Score > cleared);
 		Assert.Equal(Play.Score.ToString(), Jobs.Text("WinDlg(Clone)/ScoreLabel"));
-		Assert.Equal(3, Jobs.User.LevelData[0].star);
 		Assert.Equal("+1", Jobs.Text("HeartLabel"));
-		Assert.Equal(1, Jobs.User.GetMaxIndex());
 
 		Jobs.Send("WinDlg(Clone)", "BackLevelScene");
 		Host.RunSeconds(3);

@@ -36,14 +36,11 @@ static class Play
 			StartFromDialog();
 			return;
 		}
-		else
-		{
-			Jobs.User.SetChooseIndex(level);
-			for (int i = 0; i < rows.Length; i++)
-				Jobs.User.PubbleAllRowInfo[i] = new PubbleRowInfo(rows[i].Split(' '));
-			for (int i = rows.Length; Jobs.User.PubbleAllRowInfo.Remove(i); i++) { }
-			Application.LoadLevel("PlayScene");
-		}
+		Jobs.User.SetChooseIndex(level);
+		for (int i = 0; i < rows.Length; i++)
+			Jobs.User.PubbleAllRowInfo[i] = new PubbleRowInfo(rows[i].Split(' '));
+		for (int i = rows.Length; Jobs.User.PubbleAllRowInfo.Remove(i); i++) { }
+		Application.LoadLevel("PlayScene");
 		Host.RunSeconds(3);
 	}
 
@@ -66,7 +63,7 @@ static class Play
 		Host.RunSeconds(2);
 	}
 
-	// Clears the board and waits for the leftover shots and the win dialog.
+	// Clears the board, then waits for the leftover shots and the win dialog.
 	public static void Win()
 	{
 		Clear();
@@ -113,9 +110,15 @@ public class PlayJobsTests
 		Assert.Equal(30, Play.Board.Count);
 		Assert.NotNull(Jobs.F("mubiaokuang(Clone)"));
 		Assert.Equal(100f, Jobs.F("TopUIMoveParent").transform.localPosition.y, 0);
-		Host.Tap(Vector3.zero);
-		Host.RunSeconds(2);
+		Play.Begin();
 		Assert.True(SlidePlayPanel.Instance.IsCanShootBubbleState());
+
+		Jobs.Send("TouchManager", "OnMouseDrag");
+		Assert.Equal(8, Jobs.F("DrawLinePoint").GetComponentsInChildren<SpriteRenderer>().Length);
+		Jobs.User.AddKindPropNum(SHOP_PROP_TYPE.SHOP_PROP_SHOOTLINE_TYPE, 1);
+		Jobs.User.UseOrCancleBeforePropNum(SHOP_PROP_TYPE.SHOP_PROP_SHOOTLINE_TYPE, true);
+		Jobs.Send("TouchManager", "OnMouseDrag");
+		Assert.Equal(24, Jobs.F("DrawLinePoint").GetComponentsInChildren<SpriteRenderer>().Length);
 
 		PubbleColorType loaded = Play.Loaded, next = Play.Next;
 		Host.Tap(new Vector3(-1.4f, -5.1f, 0));
@@ -123,6 +126,7 @@ public class PlayJobsTests
 		Assert.Equal(loaded, Play.Next);
 
 		Play.Shoot();
+		Assert.Empty(Jobs.F("DrawLinePoint").GetComponentsInChildren<SpriteRenderer>());
 		Assert.NotEqual(30, Play.Board.Count);
 		Assert.True(Play.Score > 0);
 		for (int i = 0; i < 3; i++)

@@ -20,6 +20,7 @@ public static class PlayWorld
 		Host.RegisterPrefab("Animal_Effects/xiaowuguiEffect/TutoriPerfab", Tutor);
 		Host.RegisterPrefab("Animal_Effects/shuaziEffect/wenjian/BrushEffectPerfab", Brush);
 		Host.RegisterPrefab("Animal_Effects/BingdongEffect/BingdongPerfab", () => Build.Add<Animator>(Build.Go("BingdongPerfab")).gameObject);
+		Host.RegisterPrefab("Animal_Effects/shandianEffect/ShandianPerfab", () => Build.Add<ThunderControll>(Build.Go("ShandianPerfab")).gameObject);
 	}
 
 	static GameObject At(string name, GameObject parent, float x, float y, float z = 0)

@@ -880,6 +880,7 @@ public class BubbleBaseScript : MonoBehaviour
         GameObject effect = Resources.Load("Animal_Effects/jinbiEffcet/MoneyEffect") as GameObject;
         GameObject tmpObject = GameObject.Instantiate(effect) as GameObject;
         tmpObject.transform.position = new Vector3(transform.position.x, transform.position.y, -3);
+        PlayUIScript.Instance.ShowCorrectDiamondLabel();
     }
 
     private void DragTailEffect()

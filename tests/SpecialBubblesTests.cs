@@ -137,7 +137,7 @@ public class SpecialBubblesTests
 		Host.RunSeconds(1);
 		Assert.NotEqual(x, tutors[0].transform.position.x);
 
-		HammerAt(tutors[1].transform.position - new Vector3(0, 0.3f, 0));
+		HammerAt(tutors[1].transform.position - new Vector3(0, 0.35f, 0));
 		Assert.Equal(1, UserInstanse.GetInstance().GetKindPropNum(Hammer));
 		Assert.False(UserInstanse.GetInstance().IsUsedKindProp(Hammer));
 		Assert.Null(tutors[1].GetComponent<BoxCollider>());

@@ -8,15 +8,19 @@ public class BossTests
 {
 	const int Boss1 = 7, Boss2 = 8, Boss3 = 9;
 
-	// Starts a level the way the pre-level dialog does, and taps the board to begin play.
+	// Opens the level on the map, starts it from the pre-level dialog and taps the board to begin.
 	static string Play(int level)
 	{
 		return Jobs.Output(() =>
 		{
 			Jobs.StartScreen();
-			Jobs.User.SetChooseIndex(level);
-			Application.LoadLevel("PlayScene");
-			Host.RunSeconds(4);
+			for (int i = 0; i < level; i++)
+				Jobs.Win(i, 1);
+			Jobs.ToMap();
+			Jobs.Send("guanka/" + (level + 1), "BarrButtonAction");
+			Host.RunFrames(1);
+			Jobs.Send("StartPanel(Clone)", "StartButtonAction");
+			Host.RunSeconds(5);
 			Host.Tap(Vector3.zero);
 			Host.RunSeconds(4);
 		});

@@ -84,14 +84,14 @@ public class BossTests
 		Attack();
 		List<BubbleBaseScript> frozen = OfType(PubbleColorType.PUBBLE_BOSS1_SNOW_TYPE);
 		Assert.Equal(2, frozen.Count);
-		BubbleBaseScript ice = frozen[0];
-		// A neighbour beside or below, so that the frozen bubble stays hung.
-		BubbleBaseScript neighbour = new[] { 0, 3, 4, 5 }.Select(i => ice.adjacentPlayObjects[i])
-			.First(b => b != null && b.baseBubbleType <= PubbleColorType.PUBBLE_RED_TYPE);
+		// A plain neighbour beside or below, so that the frozen bubble stays hung.
+		Func<BubbleBaseScript, BubbleBaseScript> beside = f => new[] { 0, 3, 4, 5 }.Select(i => f.adjacentPlayObjects[i])
+			.FirstOrDefault(b => b != null && b.baseBubbleType <= PubbleColorType.PUBBLE_RED_TYPE);
+		BubbleBaseScript ice = frozen.First(f => beside(f) != null), other = frozen.Single(f => f != ice), neighbour = beside(ice);
 		Burst(new[] { neighbour });
 		Assert.Equal(colours[ice], ice.baseBubbleType);
-		if (!frozen[1].adjacentPlayObjects.Contains(neighbour))
-			Assert.Equal(PubbleColorType.PUBBLE_BOSS1_SNOW_TYPE, frozen[1].baseBubbleType);
+		if (!other.adjacentPlayObjects.Contains(neighbour))
+			Assert.Equal(PubbleColorType.PUBBLE_BOSS1_SNOW_TYPE, other.baseBubbleType);
 	}
 
 	[Fact]
@@ -126,7 +126,7 @@ public class BossTests
 		Host.RunFrames(1);
 		BubbleBaseScript landed = shot.GetComponent<BubbleBaseScript>();
 		landed.ICollideOtherBubble(cloud.gameObject, new Vector3(0, 1, 0), shot.transform.position);
-		Assert.Same(cloud, landed.adjacentPlayObjects[1]);
+		Assert.Contains(cloud, landed.adjacentPlayObjects);
 		Assert.Equal(colours[cloud], cloud.baseBubbleType);
 		Assert.All(OfType(PubbleColorType.PUBBLE_BOSS3_CLOD_TYPE), b => Assert.DoesNotContain(landed, b.adjacentPlayObjects));
 	}

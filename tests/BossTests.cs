@@ -8,27 +8,10 @@ public class BossTests
 {
 	const int Boss1 = 7, Boss2 = 8, Boss3 = 9;
 
-	// Opens the level on the map, starts it from the pre-level dialog and taps the board to begin.
-	static string Play(int level)
-	{
-		return Jobs.Output(() =>
-		{
-			Jobs.StartScreen();
-			for (int i = 0; i < level; i++)
-				Jobs.Win(i, 1);
-			Jobs.ToMap();
-			Jobs.Send("guanka/" + (level + 1), "BarrButtonAction");
-			Host.RunFrames(1);
-			Jobs.Send("StartPanel(Clone)", "StartButtonAction");
-			Host.RunSeconds(5);
-			Host.Tap(Vector3.zero);
-			Host.RunSeconds(4);
-		});
-	}
-
 	static List<BubbleBaseScript> Board() { return BubbleGenerate.Instance.allBubbleScriptsArr.Cast<BubbleBaseScript>().ToList(); }
 	static List<BubbleBaseScript> OfType(PubbleColorType t) { return Board().Where(b => b.baseBubbleType == t).ToList(); }
-	static string Attack() { return Jobs.Output(() => Host.RunSeconds(Configuration.GetExtraInfoByBarrIndex(Jobs.User.GetChooseBarrIndex()).bossShootTime)); }
+	// Play begins 2.5 s after the tap that ends the intro, and the boss attacks every bossShootTime of play.
+	static string Attack() { return Jobs.Output(() => Host.RunSeconds(Configuration.GetExtraInfoByBarrIndex(Jobs.User.GetChooseBarrIndex()).bossShootTime + 1)); }
 	static float Blood() { return Jobs.F("BossBlood/BloodSprite").GetComponent<UISprite>().fillAmount; }
 
 	// The burst that follows a landing which matched these bubbles.
@@ -42,21 +25,26 @@ public class BossTests
 	}
 
 	[Fact]
-	public void BossLevelsShowBloodAppearAndAttack()
+	public void BossLevelsShowBloodAttackAndAreWonByShootingTheBossDead()
 	{
 		foreach (int level in new[] { Boss1, Boss2, Boss3 })
 		{
-			Assert.Contains("plays BOSS_APPEAR_TYPE", Play(level));
+			Assert.Contains("plays BOSS_APPEAR_TYPE", Jobs.Output(() => Play.Begin(level)));
 			Assert.True(Jobs.F("BossBlood").activeSelf);
 			Assert.Equal(1f, Blood());
 			Assert.Contains("plays BOSS" + (level - 6) + "_ATTACK_TYPE", Attack());
 		}
+		for (int i = 0; i < 20 && BossController.Instance.isBossLiveState(); i++)
+			Play.Shoot();
+		Assert.Equal(0f, Blood());
+		Host.RunSeconds(5);
+		Assert.NotNull(Jobs.F("WinDlg(Clone)"));
 	}
 
 	[Fact]
 	public void BloodFallsWithTheScoreAndTheLevelIsWonAtZero()
 	{
-		Play(Boss1);
+		Play.Begin(Boss1);
 		Burst(Board().Skip(Board().Count - 3));
 		int score = PlayUIScript.Instance.GetPlayerScore();
 		Assert.True(score > 0);
@@ -72,14 +60,14 @@ public class BossTests
 		Assert.Equal(100, SlidePlayPanel.Instance.extraAddScore);
 
 		// Limit mode has no boss, and its win check must not count that as a dead boss.
-		Play(2);
+		Play.Begin(2);
 		Assert.True(SlidePlayPanel.Instance.IsCanShootBubbleState());
 	}
 
 	[Fact]
 	public void FrozenBubbleThawsWhenANeighbourBursts()
 	{
-		Play(Boss1);
+		Play.Begin(Boss1);
 		Dictionary<BubbleBaseScript, PubbleColorType> colours = Board().ToDictionary(b => b, b => b.baseBubbleType);
 		Attack();
 		List<BubbleBaseScript> frozen = OfType(PubbleColorType.PUBBLE_BOSS1_SNOW_TYPE);
@@ -97,7 +85,7 @@ public class BossTests
 	[Fact]
 	public void AddedRowMovesTheBoardDown()
 	{
-		Play(Boss2);
+		Play.Begin(Boss2);
 		List<BubbleBaseScript> before = Board();
 		Dictionary<BubbleBaseScript, float> heights = before.ToDictionary(b => b, b => b.transform.position.y);
 		float top = before.Max(b => b.transform.localPosition.y);
@@ -112,7 +100,7 @@ public class BossTests
 	[Fact]
 	public void CloudedBubbleClearsBesideALanding()
 	{
-		Play(Boss3);
+		Play.Begin(Boss3);
 		Dictionary<BubbleBaseScript, PubbleColorType> colours = Board().ToDictionary(b => b, b => b.baseBubbleType);
 		Attack();
 		Assert.Equal(2, OfType(PubbleColorType.PUBBLE_BOSS3_CLOD_TYPE).Count);

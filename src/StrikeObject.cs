@@ -20,6 +20,7 @@ public class StrikeObject : MonoBehaviour {
     private float rightLimitX;
     private SphereCollider myCollider;
     private bool isCrossCounted;
+    private TutorAnimScript hitTutor;
 
     void Awake() {
         restLocalPosition = transform.localPosition;
@@ -35,6 +36,7 @@ public class StrikeObject : MonoBehaviour {
         shootDir = dir;
         isShooting = true;
         isCrossCounted = false;
+        hitTutor = null;
         PubbleColorType type = GetShootType();
         if (type == PubbleColorType.PUBBLE_FIRE_TYPE) {
             PlayUIScript.Instance.ChangePropLabelNum(SHOP_PROP_TYPE.SHOP_PROP_FIRE_TYPE, true);
@@ -64,6 +66,21 @@ public class StrikeObject : MonoBehaviour {
             shootDir.x = -shootDir.x;
         }
         transform.position = pos;
+        CheckTutorHit();
+    }
+
+    /// <summary>
+    /// A shot that passes over a tutor creature stops it, once a shot.
+    /// </summary>
+    private void CheckTutorHit() {
+        Vector3 pos = transform.position;
+        foreach (RaycastHit hit in Physics.RaycastAll(new Vector3(pos.x, pos.y, -10), new Vector3(0, 0, 1), 20)) {
+            TutorAnimScript tutor = hit.collider.GetComponent<TutorAnimScript>();
+            if (tutor != null && tutor != hitTutor) {
+                hitTutor = tutor;
+                tutor.StopTutor();
+            }
+        }
     }
 
     /// <summary>

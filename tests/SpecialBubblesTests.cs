@@ -51,6 +51,18 @@ public class SpecialBubblesTests
 	}
 
 	[Fact]
+	public void AShotFromTheMapAtTheThunderBurstsItsRow()
+	{
+		global::Play.Begin(1);
+		BubbleBaseScript thunder = Of(PubbleColorType.PUBBLE_THUNDER_TYPE);
+		Host.Tap(thunder.transform.position);
+		Host.RunSeconds(4);
+		Assert.True(thunder == null);
+		Assert.DoesNotContain(All, b => b.transform.localPosition.y < 0.1f);
+		Assert.True(PlayUIScript.Instance.GetPlayerScore() > 0);
+	}
+
+	[Fact]
 	public void ThunderBurstsItsRow()
 	{
 		Play(1);
@@ -130,7 +142,9 @@ public class SpecialBubblesTests
 		Host.RunSeconds(0.5f);
 		Assert.NotEqual(x, tutors[0].transform.position.x);
 
-		tutors[0].StopTutor();
+		tutors[0].transform.position = new Vector3(0, -2, -1.8f);
+		Host.Tap(new Vector3(0, 3, 0));
+		Host.RunFrames(20);
 		x = tutors[0].transform.position.x;
 		Host.RunSeconds(4.5f);
 		Assert.Equal(x, tutors[0].transform.position.x);

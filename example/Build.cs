@@ -10,6 +10,7 @@ static class Build
 		{
 			go.transform.parent = parent.transform;
 			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
 		}
 		go.SetActive(active);
 		return go;

@@ -6,6 +6,8 @@ static class LevelScene
 	{
 		GameObject root = Build.Go("UI Root");
 		root.tag = "UIRoot";
+		// NGUI's root maps the 1280-pixel-high screen to 2 world units.
+		root.transform.localScale = new Vector3(2f / 1280, 2f / 1280, 2f / 1280);
 
 		GameObject ui = Build.Go("LevelSceneUI", root);
 		LevelUI levelUI = Build.Add<LevelUI>(ui);

@@ -147,10 +147,10 @@ public class PlayJobsTests
 		Assert.Equal(Play.Score.ToString(), Jobs.Text("WinDlg(Clone)/ScoreLabel"));
 		Assert.Equal("+1", Jobs.Text("HeartLabel"));
 
-		Jobs.Send("WinDlg(Clone)", "BackLevelScene");
-		Host.RunSeconds(3);
-		Assert.Equal("LevelScene", Application.loadedLevelName);
-		Assert.Null(Jobs.F("StartPanel(Clone)"));
+		Jobs.Send("WinDlg(Clone)", "LevelBtnClick");
+		WaitFor("StartPanel(Clone)", 10);
+		Assert.Equal("2", Jobs.Text("StartPanel(Clone)/barrLabel"));
+		Jobs.Send("StartPanel(Clone)", "CloseButtonAction");
 
 		Jobs.Send("guanka/1", "BarrButtonAction");
 		Host.RunFrames(1);
@@ -164,9 +164,10 @@ public class PlayJobsTests
 		Play.StartFromDialog();
 		Play.Begin();
 		Play.Win();
-		Jobs.Send("WinDlg(Clone)", "LevelBtnClick");
+		Jobs.Send("WinDlg(Clone)", "BackLevelScene");
 		Host.RunSeconds(3);
-		Assert.Equal("2", Jobs.Text("StartPanel(Clone)/barrLabel"));
+		Assert.Equal("LevelScene", Application.loadedLevelName);
+		Assert.Null(Jobs.F("StartPanel(Clone)"));
 	}
 
 	static void WaitFor(string path, float seconds)

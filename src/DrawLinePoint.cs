@@ -19,21 +19,12 @@ public class DrawLinePoint : MonoBehaviour {
         if (UserInstanse.GetInstance().IsUsedKindProp(SHOP_PROP_TYPE.SHOP_PROP_SHOOTLINE_TYPE)) {
             count = shootLinePointNum;
         }
-        float radius = BubbleGenerate.bubble_radius / 2f;
-        float leftX = GameObject.Find("LeftBorder").transform.position.x + radius;
-        float rightX = GameObject.Find("RightBorder").transform.position.x - radius;
-        Vector3 pos = GameObject.Find("StrikeObject").transform.position;
+        StrikeObject strike = GameObject.Find("StrikeObject").GetComponent<StrikeObject>();
+        Vector3 pos = strike.transform.position;
         Vector3 dir = new Vector3(worldPoint.x - pos.x, worldPoint.y - pos.y, 0).normalized;
 
         for (int i = 0; i < count; i++) {
-            pos = pos + dir * pointSpace;
-            if (pos.x < leftX) {
-                pos.x = 2 * leftX - pos.x;
-                dir.x = -dir.x;
-            } else if (pos.x > rightX) {
-                pos.x = 2 * rightX - pos.x;
-                dir.x = -dir.x;
-            }
+            pos = strike.BounceOffBorders(pos + dir * pointSpace, ref dir);
             if (linePoints.Count <= i) {
                 GameObject point = Instantiate(linePointPrefab) as GameObject;
                 point.transform.parent = transform;

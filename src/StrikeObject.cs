@@ -57,16 +57,23 @@ public class StrikeObject : MonoBehaviour {
         if (myCollider.enabled && CheckLanding(moveDis)) {
             return;
         }
-        Vector3 pos = transform.position + shootDir * moveDis;
+        transform.position = BounceOffBorders(transform.position + shootDir * moveDis, ref shootDir);
+        CheckTutorHit();
+    }
+
+    /// <summary>
+    /// Mirrors a point that passed a border back inside, and turns dir with it. The aim line uses
+    /// it too, so it shows the flight.
+    /// </summary>
+    public Vector3 BounceOffBorders(Vector3 pos, ref Vector3 dir) {
         if (pos.x < leftLimitX) {
             pos.x = 2 * leftLimitX - pos.x;
-            shootDir.x = -shootDir.x;
+            dir.x = -dir.x;
         } else if (pos.x > rightLimitX) {
             pos.x = 2 * rightLimitX - pos.x;
-            shootDir.x = -shootDir.x;
+            dir.x = -dir.x;
         }
-        transform.position = pos;
-        CheckTutorHit();
+        return pos;
     }
 
     /// <summary>

@@ -22,32 +22,27 @@ public class Configuration
         }
     }
 
-    private List<ShopItemInfo> shopPropList = new List<ShopItemInfo>();
-    private List<ShopItemInfo> shopMoneyList = new List<ShopItemInfo>();
-    private List<ShopItemInfo> bottomPropList = new List<ShopItemInfo>();
-    private List<ShopItemInfo> beforePropList = new List<ShopItemInfo>();
-    private List<ExplainItemInfo> explainList = new List<ExplainItemInfo>();
-    private List<LoginItemInfo> loginList = new List<LoginItemInfo>();
-    private List<PushBubbleRuleInfo> pushRuleList = new List<PushBubbleRuleInfo>();
-    private List<ExtraInfo> extraList = new List<ExtraInfo>();
-    private List<GiftInfo> giftList = new List<GiftInfo>();
-    private List<StarCellInfo> starCellList = new List<StarCellInfo>();
+    private List<ShopItemInfo> shopPropList = Load("shopprop", line => new ShopItemInfo(line));
+    private List<ShopItemInfo> shopMoneyList = Load("shopmoney", line => new ShopItemInfo(line));
+    private List<ShopItemInfo> bottomPropList = Load("bottomprop", line => new ShopItemInfo(line));
+    private List<ShopItemInfo> beforePropList = Load("beforeprop", line => new ShopItemInfo(line));
+    private List<ExplainItemInfo> explainList = Load("explain", line => new ExplainItemInfo(line));
+    private List<LoginItemInfo> loginList = Load("login", line => new LoginItemInfo(line));
+    private List<PushBubbleRuleInfo> pushRuleList = Load("pushrule", line => new PushBubbleRuleInfo(line));
+    private List<ExtraInfo> extraList = Load("extra", line => new ExtraInfo(line));
+    private List<GiftInfo> giftList = Load("gift", line => new GiftInfo(line));
+    private List<StarCellInfo> starCellList = Load("starcell", line => new StarCellInfo(line));
     //星级宝箱每次新建, 因为GiftBox会修改其ownStarNum
-    private string[] starGiftLines;
+    private string[] starGiftLines = ResourceManager.LoadTxtFile("document/stargift");
 
     private Configuration()
     {
-        foreach (string line in ResourceManager.LoadTxtFile("document/shopprop")) shopPropList.Add(new ShopItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/shopmoney")) shopMoneyList.Add(new ShopItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/bottomprop")) bottomPropList.Add(new ShopItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/beforeprop")) beforePropList.Add(new ShopItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/explain")) explainList.Add(new ExplainItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/login")) loginList.Add(new LoginItemInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/pushrule")) pushRuleList.Add(new PushBubbleRuleInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/extra")) extraList.Add(new ExtraInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/gift")) giftList.Add(new GiftInfo(line));
-        foreach (string line in ResourceManager.LoadTxtFile("document/starcell")) starCellList.Add(new StarCellInfo(line));
-        starGiftLines = ResourceManager.LoadTxtFile("document/stargift");
+    }
+
+    //document/下的一个表, 每行一条
+    private static List<T> Load<T>(string table, System.Converter<string, T> parse)
+    {
+        return new List<string>(ResourceManager.LoadTxtFile("document/" + table)).ConvertAll(parse);
     }
 
     //1-based, 超出返回null

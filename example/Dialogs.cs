@@ -113,6 +113,8 @@ static class Dialogs
 		SettingScript setting = Root<SettingScript>("SettingDialog");
 		setting.musicSlider = Build.Child<UISlider>(setting.gameObject, "musicSlider");
 		setting.audioSlider = Build.Child<UISlider>(setting.gameObject, "audioSlider");
+		setting.musicSlider.onChange.Add(new EventDelegate(setting, "ChangeMusicVolume"));
+		setting.audioSlider.onChange.Add(new EventDelegate(setting, "ChangeAudioVolume"));
 		return setting.gameObject;
 	}
 

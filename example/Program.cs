@@ -33,6 +33,7 @@ static class Program
 				Console.WriteLine("error: " + e.Message);
 			}
 		}
+		Host.Quit();
 	}
 
 	static void Run(List<string> w)
@@ -131,6 +132,9 @@ static class Program
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
 			line.Append(" [").Append(sprite.spriteName).Append(']');
+		AudioSource music = t.GetComponent<AudioSource>();
+		if (music != null)
+			line.Append(" volume ").Append(music.volume.ToString(CultureInfo.InvariantCulture));
 		BubbleBaseScript bubble = t.GetComponent<BubbleBaseScript>();
 		if (bubble != null)
 			line.Append(string.Format(CultureInfo.InvariantCulture, " {0} ({1:0.##}, {2:0.##})", bubble.baseBubbleType, t.position.x, t.position.y));

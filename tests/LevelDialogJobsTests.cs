@@ -72,6 +72,13 @@ public class LevelDialogJobsTests
 		Host.RunFrames(1);
 		Assert.Null(Jobs.F(Tuition));
 		Assert.Equal(3, TuitionManager.GetTuitionIndex());
+
+		Host.Quit();
+		TestGame.Relaunch();
+		ExampleGame.Start();
+		Host.RunSeconds(0.5f);
+		Jobs.ToMap();
+		Assert.Null(Jobs.F(Tuition));
 	}
 
 	[Fact]

@@ -27,9 +27,7 @@ public class StartJobsTests
 		SettingScript setting = Jobs.F("SettingDialog(Clone)").GetComponent<SettingScript>();
 		Assert.Equal(1f, setting.musicSlider.value);
 		setting.musicSlider.value = 0.25f;
-		Jobs.Send("SettingDialog(Clone)", "ChangeMusicVolume");
 		setting.audioSlider.value = 0.5f;
-		Jobs.Send("SettingDialog(Clone)", "ChangeAudioVolume");
 		Assert.Equal(0.25f, GameObject.FindGameObjectWithTag("Manager").GetComponent<AudioSource>().volume);
 		Jobs.Send("SettingDialog(Clone)", "CloseDialog");
 		Host.RunFrames(1);

@@ -1,5 +1,6 @@
 // Stand-in for the NGUI UI library: widgets that keep the values the game sets on them, and the
 // click listener. Nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -34,7 +35,38 @@ public class UIPanel : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public float value { get; set; }
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+    float current;
+
+    // A new value tells the onChange listeners, as dragging the slider does.
+    public float value
+    {
+        get { return current; }
+        set
+        {
+            if (current == value) return;
+            current = value;
+            foreach (EventDelegate listener in onChange.ToArray()) listener.Execute();
+        }
+    }
+}
+
+// A listener as a scene stores it: the script and the name of its method.
+[System.Serializable]
+public class EventDelegate
+{
+    MonoBehaviour target;
+    string methodName;
+
+    EventDelegate() { }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        this.target = target;
+        this.methodName = methodName;
+    }
+
+    public void Execute() { target.GetType().GetMethod(methodName).Invoke(target, null); }
 }
 
 public class UISlider : UIProgressBar

@@ -50,6 +50,13 @@ namespace UnityEngine
             finally { Runtime.depth--; }
         }
 
+        // As when the app quits: OnApplicationQuit to the live scripts, then the prefs are written.
+        public static void Quit()
+        {
+            foreach (GameObject go in GameObject.Live.ToArray()) if (!go.destroyed) go.Send("OnApplicationQuit", null, false);
+            PlayerPrefs.Save();
+        }
+
         public static void Reset()
         {
             foreach (GameObject go in GameObject.Live.ToArray()) if (go.transform.parent == null) Runtime.DestroyNow(go);
@@ -392,7 +399,7 @@ namespace UnityEngine
                     return nd;
             }
             Type t = v.GetType();
-            if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute)) || t.Assembly == typeof(object).Assembly || t.Assembly == typeof(Object).Assembly) return v;
+            if (t.IsValueType || !t.IsDefined(typeof(SerializableAttribute)) || t.Assembly == typeof(object).Assembly) return v;
             object n = Activator.CreateInstance(t, true);
             foreach (FieldInfo f in Fields(t)) f.SetValue(n, Copy(f.GetValue(v), map));
             return n;

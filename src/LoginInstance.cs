@@ -59,11 +59,18 @@ public class LoginInstance
         return GetIndexState(day);
     }
 
-    //今天开启的那一天是否可领取
+    //开启的日子里是否还有可领取的
     public bool CheckCanGetAward()
     {
         CheckNewDay();
-        return GetIndexState(PlayerPrefs.GetInt("LoginDays", 0)) == 1;
+        for (int day = 1; day <= PlayerPrefs.GetInt("LoginDays", 0); day++)
+        {
+            if (GetIndexState(day) == 1)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public void SaveSevGetAwardState(int day, int state)

@@ -272,11 +272,13 @@ public class UserInstanse
     public void AddPlayerMoney(int num)
     {
         Save("PlayerMoney", GetPlayerMoney() + num);
+        DialogManager.ShowCorrectPlayerMoney();
     }
 
     public void UsePlayerMoney(int num)
     {
         Save("PlayerMoney", Math.Max(0, GetPlayerMoney() - num));
+        DialogManager.ShowCorrectPlayerMoney();
     }
 
     #endregion

@@ -98,6 +98,7 @@ public class MapJobsTests
 		Jobs.Send("propList/Item1", "BuyButtonAction");
 		Host.RunFrames(2);
 		Assert.Equal(money - item.itemPrice, Jobs.User.GetPlayerMoney());
+		Assert.Equal((money - item.itemPrice).ToString(), Jobs.Text("MoneyLabel"));
 		Assert.Equal(item.itemNumber, Jobs.User.GetKindPropNum(item.shopPropType));
 		Assert.Equal("x" + item.itemNumber, Jobs.Text("propList/Item1/numBg/num"));
 		Assert.Equal(item.itemNumber.ToString(), Jobs.Text("GoodsTipPrefab(Clone)/tip"));
@@ -179,21 +180,23 @@ public class MapJobsTests
 	{
 		Jobs.StartScreen();
 		Jobs.User.SetChooseIndex(1);
-		PlayerPrefs.SetInt("LoginDays", 1);
+		PlayerPrefs.SetInt("LoginDays", 2);
 		PlayerPrefs.SetString("LoginDate", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
 		Jobs.ToMap();
-		Assert.Equal("denglu_kuang02", Jobs.F("item2").GetComponent<UISprite>().spriteName);
+		Assert.Equal("denglu_kuang02", Jobs.F("item3").GetComponent<UISprite>().spriteName);
 		int money = Jobs.User.GetPlayerMoney();
 
-		Jobs.Send("item3", "LoginItemAction");
+		Jobs.Send("item4", "LoginItemAction");
 		Assert.Equal("不可领取", Jobs.Text("tipAward/tip"));
 		Jobs.Send("item1", "LoginItemAction");
 		Assert.Equal(money + 50, Jobs.User.GetPlayerMoney());
+		Assert.Equal((money + 50).ToString(), Jobs.Text("MoneyLabel"));
 		Assert.NotNull(Jobs.F("item1/mark"));
 		Jobs.Send("item1", "LoginItemAction");
 		Assert.Equal("已领取", Jobs.Text("tipAward/tip"));
 		Assert.Equal(money + 50, Jobs.User.GetPlayerMoney());
 
+		Jobs.Send("item3", "LoginItemAction");
 		Jobs.Send("LoginAwardDialog(Clone)", "SignButtonAction");
 		Assert.Equal(1, Jobs.User.GetKindPropNum(Fire));
 		Assert.Equal(2, LoginInstance.Instance().GetIndexDayState(2));

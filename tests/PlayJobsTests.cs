@@ -190,6 +190,7 @@ public class PlayJobsTests
 		Host.RunSeconds(3);
 		Assert.Null(Jobs.F("FailTipPerfab(Clone)"));
 		Assert.Equal(280, Jobs.User.GetPlayerMoney());
+		Assert.Equal("280", Jobs.Text("TopUIMoveParent/MoneyLabel"));
 		Assert.Equal(0, Jobs.User.GetKindPropNum(SHOP_PROP_TYPE.SHOP_CRUSH_TYPE));
 		Assert.True(BubbleGenerate.Instance.transform.position.y > boardY + 4);
 		Assert.True(SlidePlayPanel.Instance.IsCanShootBubbleState());

@@ -290,7 +290,14 @@ public class BubbleGenerate : MonoBehaviour
 
     public void GenreateLimitBubble(Dictionary<int, PubbleRowInfo> infos)
     {
-
+        // The rows go on top, as boss rows do; the top panel then rises above them and turns its
+        // collision back on.
+        SetTopPanelCollideDisabble();
+        for (int i = 0; i < infos.Count; i++)
+        {
+            allBubbleRowNum++;
+            CreateBossOneRow(infos[i]);
+        }
     }
 
     public void Boss2GenerateOneRowBubble(PubbleRowInfo info)

@@ -189,6 +189,7 @@ public class PlayModelLogic:MonoBehaviour {
 				PlayModelChallengeType();
 				break;
 			case PlayModelStyle.PLAY_LIMIT_STYLE:
+				PlayModelOldLimitType();
 				break;
 			case PlayModelStyle.PLAY_NEW_STEP_NORMAL_STYLE:
 				PlayModelNewStepType();

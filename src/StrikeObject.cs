@@ -18,13 +18,11 @@ public class StrikeObject : MonoBehaviour {
     private Vector3 shootDir;
     private float leftLimitX;
     private float rightLimitX;
-    private SphereCollider myCollider;
     private bool isCrossCounted;
     private TutorAnimScript hitTutor;
 
     void Awake() {
         restLocalPosition = transform.localPosition;
-        myCollider = GetComponent<SphereCollider>();
     }
 
     void Start() {
@@ -54,7 +52,7 @@ public class StrikeObject : MonoBehaviour {
             return;
         }
         float moveDis = shootSpeed * Time.deltaTime;
-        if (myCollider.enabled && CheckLanding(moveDis)) {
+        if (CheckLanding(moveDis)) {
             return;
         }
         transform.position = BounceOffBorders(transform.position + shootDir * moveDis, ref shootDir);

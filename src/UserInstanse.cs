@@ -135,16 +135,19 @@ public class UserInstanse
         return rows;
     }
 
-    //限制模式新增的一行随机普通颜色
+    //限制模式新增的两行随机普通颜色, 顶板随之上移两行
     public static Dictionary<int, PubbleRowInfo> GetRandomInfo()
     {
-        string[] cells = new string[BubbleGenerate.rowPubbleNum];
-        for (int i = 0; i < cells.Length; i++)
-        {
-            cells[i] = UnityEngine.Random.Range((int)PubbleColorType.PUBBLE_YELLOW_TYPE, (int)PubbleColorType.PUBBLE_RED_TYPE + 1).ToString();
-        }
         Dictionary<int, PubbleRowInfo> rows = new Dictionary<int, PubbleRowInfo>();
-        rows.Add(0, new PubbleRowInfo(cells));
+        for (int row = 0; row < 2; row++)
+        {
+            string[] cells = new string[BubbleGenerate.rowPubbleNum];
+            for (int i = 0; i < cells.Length; i++)
+            {
+                cells[i] = UnityEngine.Random.Range((int)PubbleColorType.PUBBLE_YELLOW_TYPE, (int)PubbleColorType.PUBBLE_RED_TYPE + 1).ToString();
+            }
+            rows.Add(row, new PubbleRowInfo(cells));
+        }
         return rows;
     }
 

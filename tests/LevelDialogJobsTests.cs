@@ -93,24 +93,30 @@ public class LevelDialogJobsTests
 		Host.Tap(Vector3.zero);
 		Host.RunSeconds(3);
 		Assert.Equal("点击屏幕发射泡泡", Jobs.Text(Tuition + "/desc"));
-		Assert.Equal(PubbleColorType.PUBBLE_YELLOW_TYPE, StrikeManager.Instance.GetCurrentBubbleType());
-		StrikeManager.Instance.InitFirstBubble();
-		Assert.Equal(PubbleColorType.PUBBLE_ORANGE_TYPE, StrikeManager.Instance.GetCurrentBubbleType());
-		Assert.Equal(PubbleColorType.PUBBLE_CYAN_TYPE, Jobs.F("SecondPosition").GetComponentInChildren<BubbleBaseScript>().baseBubbleType);
+		Assert.Equal(PubbleColorType.PUBBLE_YELLOW_TYPE, Play.Loaded);
+		Play.Shoot();
+		Assert.True(Play.Board.Count < 30);
+		Assert.Equal(PubbleColorType.PUBBLE_ORANGE_TYPE, Play.Loaded);
+		Assert.Equal(PubbleColorType.PUBBLE_CYAN_TYPE, Play.Next);
+		Play.Shoot();
+		Assert.Equal(PubbleColorType.PUBBLE_CYAN_TYPE, Play.Loaded);
 		Jobs.Send(Tuition, "OnClick");
 		Jobs.Send(Tuition, "OnClick");
 		Host.RunFrames(1);
 		Assert.Null(Jobs.F(Tuition));
 		Assert.True(SlidePlayPanel.Instance.IsCanShootBubbleState());
+		int left = Play.Board.Count;
+		Play.Shoot();
+		Assert.True(Play.Board.Count < left);
 
 		SlidePlayPanel.Instance.CheckUnLockProp();
 		Assert.Equal("shop_huoqiu", Jobs.F(Tuition + "/prop").GetComponent<UISprite>().spriteName);
 		Assert.Null(Jobs.F("WinDlg(Clone)"));
 		Jobs.Send(Tuition, "OnClick");
 		Jobs.Send(Tuition, "OnClick");
+		Assert.Equal(3, Jobs.User.GetKindPropNum(Fire));
 		Host.RunFrames(1);
 		Assert.True(TuitionManager.Instance.PropIsUnlock(Fire));
-		Assert.Equal(3, Jobs.User.GetKindPropNum(Fire));
 		Assert.Equal(2, TuitionManager.GetTuitionIndex());
 		Assert.NotNull(Jobs.F("WinDlg(Clone)"));
 	}

@@ -212,6 +212,14 @@ public class PlayJobsTests
 		Assert.Null(Jobs.F("StartPanel(Clone)"));
 	}
 
+	static float TopRowY()
+	{
+		float top = -99;
+		foreach (BubbleBaseScript b in Play.Board)
+			top = Mathf.Max(top, b.transform.localPosition.y);
+		return top;
+	}
+
 	[Fact]
 	public void EachModePlaysByItsOwnRules()
 	{
@@ -230,6 +238,13 @@ public class PlayJobsTests
 			Host.RunSeconds(5);
 			float moved = bottom - ManageBottomBubble.Instance.GetBottomPosition().y;
 			Assert.True(level < 3 ? moved > 0.4f : moved < 0.01f);
+			if (mode.playModeType == PlayModelStyle.PLAY_LIMIT_STYLE)
+			{
+				float top = TopRowY();
+				for (int shot = 0; shot < 4; shot++)
+					Play.Shoot();
+				Assert.True(TopRowY() > top + 1);
+			}
 		}
 
 		Play.Begin(5);

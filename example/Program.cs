@@ -137,7 +137,9 @@ static class Program
 			line.Append(" volume ").Append(music.volume.ToString(CultureInfo.InvariantCulture));
 		BubbleBaseScript bubble = t.GetComponent<BubbleBaseScript>();
 		if (bubble != null)
-			line.Append(string.Format(CultureInfo.InvariantCulture, " {0} ({1:0.##}, {2:0.##})", bubble.baseBubbleType, t.position.x, t.position.y));
+			line.Append(' ').Append(bubble.baseBubbleType);
+		if (bubble != null || t.GetComponent<TutorAnimScript>() != null)
+			line.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", t.position.x, t.position.y));
 		Console.WriteLine(line);
 		foreach (Transform child in t)
 			Show(child, indent + "  ");

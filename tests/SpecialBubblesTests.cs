@@ -142,9 +142,10 @@ public class SpecialBubblesTests
 		Host.RunSeconds(0.5f);
 		Assert.NotEqual(x, tutors[0].transform.position.x);
 
-		tutors[0].transform.position = new Vector3(0, -2, -1.8f);
-		Host.Tap(new Vector3(0, 3, 0));
-		Host.RunFrames(20);
+		for (int i = 0; i < 2000 && Mathf.Abs(tutors[0].transform.position.x) > 1; i++)
+			Host.RunFrames(1);
+		Host.Tap(tutors[0].transform.position);
+		Host.RunFrames(60);
 		x = tutors[0].transform.position.x;
 		Host.RunSeconds(4.5f);
 		Assert.Equal(x, tutors[0].transform.position.x);

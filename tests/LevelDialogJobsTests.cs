@@ -66,6 +66,8 @@ public class LevelDialogJobsTests
 	{
 		Jobs.StartScreen();
 		PlayerPrefs.SetInt("tuitionIndex", 2);
+		PlayerPrefs.SetInt("ChooseIndex", 1);
+		PlayerPrefs.SetInt("MaxIndex", 1);
 		Jobs.ToMap();
 		Assert.Equal("点击关卡开始新的挑战", Jobs.Text(Tuition + "/desc"));
 		Jobs.Send(Tuition, "OnClick");
@@ -119,5 +121,8 @@ public class LevelDialogJobsTests
 		Assert.True(TuitionManager.Instance.PropIsUnlock(Fire));
 		Assert.Equal(2, TuitionManager.GetTuitionIndex());
 		Assert.NotNull(Jobs.F("WinDlg(Clone)"));
+		Jobs.Send("WinDlg(Clone)", "LevelBtnClick");
+		Host.RunSeconds(10);
+		Assert.Equal("点击关卡开始新的挑战", Jobs.Text(Tuition + "/desc"));
 	}
 }

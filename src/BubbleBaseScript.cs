@@ -831,7 +831,7 @@ public class BubbleBaseScript : MonoBehaviour
         // recalculated, and then this object is destroyed.
         BubbleGenerate.Instance.ReplaceBaseScript(this, pubbleScript);
 
-        gameObject.layer = 1 << LayerMask.NameToLayer("Default");
+        gameObject.layer = LayerMask.NameToLayer("Default");
 
         pubbleScript.CalculateAdjacentObjects();
 

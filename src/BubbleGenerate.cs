@@ -603,10 +603,10 @@ public class BubbleGenerate : MonoBehaviour
                 cloneObject.transform.position = new Vector3(onePos.x / 2 + twoPos.x / 2,
                     onePos.y / 2 + twoPos.y / 2, -3);
 
-                GameObject.Destroy(cloneObject, 0.01f);				
+                GameObject.Destroy(cloneObject, 0.1f * (movePos.Length - i));				
 			}
             // One segment appears every 0.1 s, including after the last bubble, so the line grows
-            // in step with the sorted burst order.
+            // in step with the sorted burst order; each segment stays until the line is complete.
             yield return new WaitForSeconds(0.1f);
         }
 		
@@ -816,9 +816,12 @@ public class BubbleGenerate : MonoBehaviour
         for(int i = 0; i < length; i++)
         {
             // The indices were taken before a 0.2 s wait. The list may change meanwhile, and a
-            // now-invalid index returns null.
+            // now-invalid index returns null, which is skipped.
             BubbleBaseScript bubbleScript = Instance.GetScriptByIndex(indexArr[i]);
-            bubbleScript.CalculateAdjacentObjects();
+            if (bubbleScript != null)
+            {
+                bubbleScript.CalculateAdjacentObjects();
+            }
         }
     }
 

@@ -112,9 +112,9 @@ public class BubblePropScript :BubbleBaseScript {
             Vector3 newPos = new Vector3(0, crushEffect.transform.position.y + crush_speed * Time.deltaTime, 0) ;
             crushEffect.transform.position = newPos;
             float distance = Mathf.Abs(bottomPos.y - newPos.y);
-            // The loop stops only when the wave comes within 0.1 of the target. At high speed
-            // times a large frame time, a single step can pass that band.
-            if (distance < 0.1) {
+            // The loop stops when the wave comes within 0.1 of the target or has passed it, as a
+            // single step can at high speed times a large frame time.
+            if (distance < 0.1 || newPos.y > bottomPos.y) {
                 isStep = true;
                 SlidePlayPanel.Instance.ExeCrushFunction();
             }

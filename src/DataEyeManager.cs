@@ -48,8 +48,7 @@ public class DataEyeManager : MonoBehaviour {
 
 		string eventContent = string.Empty;
 
-		// Enum values with no case here leave both strings empty, and they are still passed to
-		// DCEvent.onEvent below.
+		// Enum values with no case here leave both strings empty, and nothing is sent below.
 		switch (eventType) {
 		case Data_Count_Type.BARR_BUTTON_TOUCH:
 			
@@ -338,9 +337,10 @@ public class DataEyeManager : MonoBehaviour {
 			break;
 		}
 
-		// Runs for every eventType, including the default case, with whatever the switch left in
-		// the two strings.
-		DCEvent.onEvent( eventIdStr, eventContent );
+		// An eventType with no case here leaves the id empty and sends nothing.
+		if (eventIdStr != string.Empty) {
+			DCEvent.onEvent( eventIdStr, eventContent );
+		}
 	}
 
 	/// <summary>
@@ -532,12 +532,12 @@ public class DataEyeManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs on both pause and resume, because pauseStatus is not checked, so the SDK is told the
-	/// process is exiting each time the app goes to the background or comes back.
+	/// Tells the SDK the process is exiting when the app goes to the background, not when it
+	/// comes back.
 	/// </summary>
 	void OnApplicationPause(bool pauseStatus) {
 		
-		if (!RechargeInstanse.IsAddDataEye) {
+		if (!RechargeInstanse.IsAddDataEye || !pauseStatus) {
 			return;		
 		}
 

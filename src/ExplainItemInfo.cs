@@ -11,7 +11,7 @@ public class ExplainItemInfo {
 	{
         string[] itemArr = content.Split(',');
        
-        if (itemArr.Length > 0)
+        if (itemArr.Length > 2)
         {
             iconString = itemArr[0];
             descString = itemArr[1];

@@ -12,7 +12,7 @@ public class ExtraInfo {
 
     /// <summary>
     /// Fields: level index, tutor count, speeds, ground, props, target, boss shoot time, boss shoot
-    /// count. float.Parse uses the current culture's decimal separator.
+    /// count. Speeds are read with dot decimals whatever the device's culture.
     /// </summary>
     public ExtraInfo(string contens)
     {
@@ -32,7 +32,7 @@ public class ExtraInfo {
 
                 for (int i = 0; i < speedArr.Length; i++)
                 {
-                    tutorSpeed[i] = float.Parse(speedArr[i]);
+                    tutorSpeed[i] = float.Parse(speedArr[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
 

@@ -52,6 +52,7 @@ public class GiftBox : MonoBehaviour {
 			}
 
 		}else{
+			giftBoxState = 0;
 			for(int i = 0 ; i < giftInfo.awardIndexArr.Length ; i++){
 				StarCellInfo	tmpCellInfo = Configuration.GetCellGiftInfo(giftInfo.awardIndexArr[i]);
 				// Any reward cell that has been reached but is not saved as 2 makes the box
@@ -66,8 +67,7 @@ public class GiftBox : MonoBehaviour {
 				}
 			}
 
-			// Reached only while the state is still the initial 0. A box that was already 1 or 2
-			// before a recount keeps its old state.
+			// With no unclaimed reached cell, the box shows its star count, on a recount too.
 			if(giftBoxState == 0){
 				giftBoxState = 1;
 			}

@@ -131,19 +131,19 @@ public class LevelUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ticks surpTime down once per second and redraws; exits when it is already zero, so a zero
-    /// start never redraws.
+    /// Redraws, then ticks surpTime down once per second; the zero drawn after a tick re-reads the
+    /// power, and a countdown started there draws and waits before it ticks again.
     /// </summary>
     IEnumerator CheckShowHeart() {
         while (true) {
+            ShowHeartState();
+            yield return new WaitForSeconds(1);
             if (surpTime > 0) {
                 surpTime --;
             }
             else {
                 break;
             }
-            ShowHeartState();
-            yield return new WaitForSeconds(1);
         }
     }
 

@@ -20,7 +20,7 @@ public class LoginDialog : MonoBehaviour {
 	public	void	ShowTipLabel(string tipstr){
 		// Stops the earlier tip by name so its timer cannot hide the new one early.
 		StopCoroutine("ShowAwardTipLabel");
-		StartCoroutine(ShowAwardTipLabel(tipstr));
+		StartCoroutine("ShowAwardTipLabel", tipstr);
 	}
 
 	IEnumerator	ShowAwardTipLabel(string  tip){
@@ -32,8 +32,8 @@ public class LoginDialog : MonoBehaviour {
 	}
 
 	public	void	ShowAwardEffect(string	file){
-		StopCoroutine("ShowAwardEffect");
-		StartCoroutine(ShowContineAwardEffect(file));
+		StopCoroutine("ShowContineAwardEffect");
+		StartCoroutine("ShowContineAwardEffect", file);
 	}
 
 	IEnumerator	ShowContineAwardEffect(string	file){

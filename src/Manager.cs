@@ -24,10 +24,10 @@ public class Manager : MonoBehaviour {
         // "spriteName,text".
         items = content.Split('|');
 
-        StartCoroutine(NewGoodsTips());
+        StartCoroutine(NewGoodsTips(items));
     }
 
-    IEnumerator NewGoodsTips() {
+    IEnumerator NewGoodsTips(string[] items) {
         if (items != null) {
             GameObject souObject = Resources.Load("Prefabs/Tip/GoodsTipPrefab") as GameObject;
             GameObject uiRoot = GameObject.FindGameObjectWithTag("UIRoot");

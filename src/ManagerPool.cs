@@ -26,6 +26,7 @@ public class ManagerPool : MonoBehaviour {
         myTransform = transform;
 
         
+        LoadDragParticalObject();
         LoadBurstEffectObject();
         LoadWinBurstEffectObject();
     }

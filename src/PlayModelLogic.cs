@@ -105,9 +105,10 @@ public class PlayModelLogic:MonoBehaviour {
 		if(UserInstanse.GetInstance().IsUsedKindProp(SHOP_PROP_TYPE.SHOP_PROP_ADD_STEP_TYPE))
 		{
 			ShopItemInfo shopInfo = Configuration.Instance.GetBeforePropInfo(SHOP_PROP_TYPE.SHOP_PROP_ADD_STEP_TYPE);
-			// Pre-bought steps are added after step_AllStepNum is fixed; with 20 steps plus 5
-			// extra, the percentage starts at 25/20 = 1.25.
+			// Raises the total as the time prop does, so the percentage stays at or below 1; with
+			// 20 steps plus 5, both values become 25.
 			step_SurplusStepNum += shopInfo.extraNum;
+			step_AllStepNum = Mathf.Max(step_AllStepNum, step_SurplusStepNum);
 			ShowCurrentStepNum();
 		}
 
@@ -341,15 +342,18 @@ public class PlayModelLogic:MonoBehaviour {
 		// counting.
 		while(true){
 			if(SlidePlayPanel.Instance.IsCanCountTime()){
+				bool wasCounting = time_SurplusTimeNum > 0;
 				time_SurplusTimeNum -= Time.deltaTime;
 				if(time_SurplusTimeNum < 0){
 					time_SurplusTimeNum = 0;
 				}
 				ShowSurpTime();
 				PopTimeWarningTip();
-				// Once the time reaches zero, this starts a new check every frame that counting
-				// stays allowed.
-				StartCoroutine(CheckSurpTimeTopPopBuy());
+				// The check that ends the level starts on the frame the time runs out, not again on
+				// each later frame at zero.
+				if (wasCounting) {
+					StartCoroutine(CheckSurpTimeTopPopBuy());
+				}
 			}
 			yield return null;
 		}

@@ -95,15 +95,17 @@ public class PlayUIScript : MonoBehaviour {
 		// score.
 		float percentage = (float)playerScore / (float)star3Score;
 		scoreSp.fillAmount = percentage;
-		// The comparisons are strict, so a score exactly equal to a threshold awards nothing new.
-		// Star sprites are switched on only, never off.
-		if (playerScore > star1Score && playerScore < star2Score) {
+		// A score at or above a threshold shows that star and every star below it. Star sprites are
+		// switched on only, never off.
+		if (playerScore >= star1Score) {
 			star1Sp.enabled = true;
 			playerStar = 1;
-		} else if (playerScore > star2Score && playerScore < star3Score) {
+		}
+		if (playerScore >= star2Score) {
 			star2Sp.enabled = true;
 			playerStar = 2;
-		} else if (playerScore > star3Score) {
+		}
+		if (playerScore >= star3Score) {
 			star3Sp.enabled = true;
 			playerStar = 3;
 		}

@@ -7,8 +7,8 @@ public class PushBubbleRuleInfo {
 	public int[] eachBubbleNums;
 	
 	/// <summary>
-	/// Fields: index, choose count, '|' percents, rule type, '|' bubble counts. float.Parse follows
-	/// the current culture.
+	/// Fields: index, choose count, '|' percents, rule type, '|' bubble counts. Percents are read
+	/// with dot decimals whatever the device's culture.
 	/// </summary>
 	public PushBubbleRuleInfo(string content)
 	{
@@ -26,7 +26,7 @@ public class PushBubbleRuleInfo {
 			
 			for (int i = 0; i < percentArr.Length; i++)
 			{
-				eachPercents[i] = float.Parse(percentArr[i]);
+				eachPercents[i] = float.Parse(percentArr[i], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		

@@ -509,6 +509,7 @@ public class StrikeManager : MonoBehaviour {
             else
             {
                 lastRandomColorType = tmpColor;               
+                randomSameCount = 0;
             }
             return tmpColor;
         }

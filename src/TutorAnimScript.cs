@@ -92,7 +92,7 @@ public class TutorAnimScript : MonoBehaviour {
 			return true;
 		}else if(!isDirLeft && pos.x > rightMargin-0.5f){
 			//翻转到右方向
-			gameObject.transform.localRotation = new Quaternion(0,0,0,0);
+			gameObject.transform.localRotation = Quaternion.identity;
 			isDirLeft = true;
 			return true;
 		}

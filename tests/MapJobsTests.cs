@@ -82,6 +82,12 @@ public class MapJobsTests
 		Assert.Null(Jobs.F("OneGiftButton"));
 		Jobs.Send("guanka/2", "BarrButtonAction");
 		Assert.Equal(1, Jobs.User.GetChooseBarrIndex());
+
+		PlayerPrefs.SetString("PowerTime", DateTime.Now.AddSeconds(-1799.2).Ticks.ToString());
+		Application.LoadLevel("LevelScene");
+		Host.RunFrames(1);
+		Assert.Equal("00:00:01", Jobs.Text("RestoreLabel"));
+		Assert.Equal("4", Jobs.Text("PowerLabel"));
 	}
 
 	[Fact]

@@ -122,7 +122,7 @@ public class PlayRulesTests
 		Host.RunSeconds(8);
 		Assert.Equal(100, Play.Score);
 		Assert.Equal("-1", Jobs.Text("HeartLabel"));
-		Assert.Equal(1, Jobs.User.LevelData[0].star);
+		Assert.Equal(2, Jobs.User.LevelData[0].star);
 		Assert.Equal(1, Jobs.User.GetMaxIndex());
 		Assert.Equal(1, Jobs.User.LevelData[1].open);
 	}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -135,12 +136,18 @@ public class SpecialBubblesTests
 	[Fact]
 	public void TutorsWalkStopWhenHitAndRunOffWhenHammered()
 	{
-		Play(3);
+		// A device whose culture writes decimals with a comma still reads the tables' 0.5 and 0.8.
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { Play(3); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		TutorAnimScript[] tutors = Object.FindObjectsOfType<TutorAnimScript>();
 		Assert.Equal(2, tutors.Length);
 		float x = tutors[0].transform.position.x;
 		Host.RunSeconds(0.5f);
-		Assert.NotEqual(x, tutors[0].transform.position.x);
+		Assert.InRange(Mathf.Abs(tutors[0].transform.position.x - x), 0.2f, 0.41f);
 
 		for (int i = 0; i < 2000 && Mathf.Abs(tutors[0].transform.position.x) > 1; i++)
 			Host.RunFrames(1);

@@ -88,6 +88,8 @@ public class StartJobsTests
 			Assert.Contains("DataEye: init", output);
 			Assert.Contains("CHUANG_GIFT_TOUCH", output);
 			Assert.Contains("FIRE_GOODS_BUY_FIN", output);
+			Assert.DoesNotContain("DataEye: exit", Jobs.Output(() => GameObject.FindGameObjectWithTag("Manager").SendMessage("OnApplicationPause", false)));
+			Assert.Contains("DataEye: exit", Jobs.Output(() => GameObject.FindGameObjectWithTag("Manager").SendMessage("OnApplicationPause", true)));
 		}
 		finally { RechargeInstanse.IsAddDataEye = false; }
 	}

@@ -283,10 +283,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.Start(this, routine, null); }
 
-        public Coroutine StartCoroutine(string methodName)
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            var m = Runtime.Message(GetType(), methodName, false);
-            if (m != null && Runtime.Call(m, this, m.GetParameters().Length == 1 ? new object[1] : null) is IEnumerator e)
+            var m = Runtime.Message(GetType(), methodName, value != null);
+            if (m != null && Runtime.Call(m, this, m.GetParameters().Length == 1 ? new object[] { value } : null) is IEnumerator e)
                 return Runtime.Start(this, e, methodName);
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;

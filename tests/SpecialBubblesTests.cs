@@ -102,7 +102,6 @@ public class SpecialBubblesTests
 		Play(2);
 		Shoot(Of(PubbleColorType.PUBBLE_LIGHT_TYPE), PubbleColorType.PUBBLE_BLUE_TYPE);
 		Host.RunSeconds(2);
-		foreach (var b in All) System.Console.WriteLine(b.baseBubbleType + " " + b.transform.localPosition+" "+b.transform.position);
 		Assert.Null(Of(PubbleColorType.PUBBLE_LIGHT_TYPE));
 		Assert.Null(Of(PubbleColorType.PUBBLE_BLUE_TYPE));
 		Assert.NotNull(Of(PubbleColorType.PUBBLE_PURPLE_TYPE));

@@ -228,16 +228,7 @@ public class PlayUIScript : MonoBehaviour {
 		// hit point.
 		Vector3 currPos = new Vector3 (worldPos.x * 100, worldPos.y * 100 + 40f, 0);
 		int count = BubbleGenerate.Instance.GetBurstTimes ();
-		
-		// The score shown is 10 per burst, replaced by the panel's extra score when that is
-		// positive, and never below 10. AddScore ignores the extra score.
-		int addScore = 10 * count;
-		int addScoreFromJason = SlidePlayPanel.Instance.extraAddScore;
-		if (addScoreFromJason > 0) {
-			addScore = addScoreFromJason;
-		}
-		
-		addScore = Mathf.Max(10,addScore);
+		int addScore = GetBurstScore ();
 
 		GameObject cloneLabel = null;
 		//根据连击数显示不同的label
@@ -261,12 +252,23 @@ public class PlayUIScript : MonoBehaviour {
 		}
 	}
 
+	// The score a burst adds and its label shows: 10 per burst, replaced by the panel's extra
+	// score when that is positive, and never below 10.
+	int GetBurstScore(){
+		int addScore = 10 * BubbleGenerate.Instance.GetBurstTimes ();
+		int addScoreFromJason = SlidePlayPanel.Instance.extraAddScore;
+		if (addScoreFromJason > 0) {
+			addScore = addScoreFromJason;
+		}
+		return Mathf.Max(10,addScore);
+	}
+
 	//增加分数
 	/// <summary>
 	/// Adds the score.
 	/// </summary>
 	public void AddScore(){
-		int addScore = 10 * BubbleGenerate.Instance.GetBurstTimes ();
+		int addScore = GetBurstScore ();
 		playerScore += addScore;
 		ShowCorrectStart ();
 		if (PlayModelLogic.Instance.IsBossType()) {

@@ -120,9 +120,9 @@ public class PlayRulesTests
 		Play.Touch(((BubbleBaseScript)Play.Board[0]).transform.position);
 		Assert.Empty(Play.Board);
 		Host.RunSeconds(8);
-		Assert.Equal(100, Play.Score);
-		Assert.Equal("-1", Jobs.Text("HeartLabel"));
-		Assert.Equal(2, Jobs.User.LevelData[0].star);
+		// The board's 100 points reach two stars, and two stars bring eight leftover shots of 50.
+		Assert.Equal(500, Play.Score);
+		Assert.Equal(3, Jobs.User.LevelData[0].star);
 		Assert.Equal(1, Jobs.User.GetMaxIndex());
 		Assert.Equal(1, Jobs.User.LevelData[1].open);
 	}

@@ -53,7 +53,7 @@ public static class PlayWorld
 		GameObject strike = At("StrikeObject", pos, 0, -4.6f);
 		Build.Add<StrikeObject>(strike);
 		SphereCollider strikeCollider = Build.Add<SphereCollider>(strike);
-		strikeCollider.radius = BubbleGenerate.bubble_radius / 2;
+		strikeCollider.radius = BubbleGenerate.bubble_width / 2;
 		strikeCollider.enabled = false;
 		At("DragScorePosition", play, -2f, 5.8f);
 		At("LeftBorder", play, -3.84f, 0);
@@ -117,7 +117,7 @@ public static class PlayWorld
 		BubbleBaseScript bubble = (BubbleBaseScript)go.AddComponent(script);
 		bubble.baseBubbleType = type;
 		bubble.pubbleLayerMask = 1 << PlayLayer;
-		Build.Add<SphereCollider>(go).radius = BubbleGenerate.bubble_radius / 2;
+		Build.Add<SphereCollider>(go).radius = BubbleGenerate.bubble_width / 2;
 		Build.Add<Rigidbody>(go).isKinematic = true;
 		Build.Add<Animator>(go).enabled = false;
 		GameObject sprite = Build.Go("Sprite", go);

@@ -45,13 +45,13 @@ public class BubbleBaseScript : MonoBehaviour
     {
         myAnimator = GetComponent<Animator>();
         myTransform = transform;
-        adjacentPlayObjects = new BubbleBaseScript[6];
+        adjacentPlayObjects = new BubbleBaseScript[adjacentObjectsNumber];
         ruleScript = GetComponentInChildren<MoveRule>();
     }
     // Use this for initialization
     void Start()
     {
-        bubble_width = 0.73f;
+        bubble_width = BubbleGenerate.bubble_width;
         bubble_unit = BubbleGenerate.Instance.markMoveUnit;
         left_margin = -3.6f;
         right_margin = 3.6f;
@@ -91,9 +91,9 @@ public class BubbleBaseScript : MonoBehaviour
     private BubbleBaseScript GetObjectInTheDirection(float angle)
     {
         RaycastHit hit;
-        float angleInRadius = angle * Mathf.PI / 180;
+        float angleInRadians = angle * Mathf.PI / 180;
 
-        Vector3 shootDir = new Vector3(Mathf.Cos(angleInRadius), Mathf.Sin(angleInRadius), 0);
+        Vector3 shootDir = new Vector3(Mathf.Cos(angleInRadians), Mathf.Sin(angleInRadians), 0);
 
         if (Physics.Raycast(transform.position, shootDir, out hit, maxDistance, pubbleLayerMask))
         {
@@ -112,7 +112,7 @@ public class BubbleBaseScript : MonoBehaviour
 
     public void RemoveMeFromNeighbourAdjacentObjects()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < adjacentObjectsNumber; i++)
         {
             if (adjacentPlayObjects != null)
             {
@@ -142,7 +142,7 @@ public class BubbleBaseScript : MonoBehaviour
         PubbleColorType markColorType = baseBubbleType;
         // Only colours at or below PUBBLE_RED_TYPE in the enum count as plain colours. Props and
         // special types always return false here.
-        if (markColorType <= (PubbleColorType)PubbleColorType.PUBBLE_RED_TYPE)
+        if (markColorType <= PubbleColorType.PUBBLE_RED_TYPE)
         {
             for (int i = 0; i < BubbleBaseScript.adjacentObjectsNumber; i++)
             {
@@ -310,8 +310,7 @@ public class BubbleBaseScript : MonoBehaviour
 
     private void ExecuteShootBubbleEffect(GameObject otherBubble)
     {
-        PubbleColorType markType = baseBubbleType;
-        switch (markType)
+        switch (baseBubbleType)
         {
             case PubbleColorType.PUBBLE_YELLOW_TYPE:
             case PubbleColorType.PUBBLE_ORANGE_TYPE:
@@ -351,8 +350,8 @@ public class BubbleBaseScript : MonoBehaviour
             case PubbleColorType.PUBBLE_FIRE_TYPE:
             case PubbleColorType.PUBBLE_CRUSH_PROP_TYPE:
                 {
-                    BubblePropScript nomalScript = gameObject.GetComponent<BubblePropScript>();
-                    nomalScript.PropExecuteFunction();
+                    BubblePropScript propScript = gameObject.GetComponent<BubblePropScript>();
+                    propScript.PropExecuteFunction();
                 }
                 break;
             default:
@@ -361,8 +360,7 @@ public class BubbleBaseScript : MonoBehaviour
     }
     private void ExecuteBubbleEffectCollideTop()
     {
-        PubbleColorType markType = baseBubbleType;
-        switch (markType)
+        switch (baseBubbleType)
         {
             case PubbleColorType.PUBBLE_YELLOW_TYPE:
             case PubbleColorType.PUBBLE_ORANGE_TYPE:
@@ -380,8 +378,8 @@ public class BubbleBaseScript : MonoBehaviour
             case PubbleColorType.PUBBLE_CROSS_TYPE:
             case PubbleColorType.PUBBLE_FIRE_TYPE:
                 {
-                    BubblePropScript nomalScript = gameObject.GetComponent<BubblePropScript>();
-                    nomalScript.PropExecuteFunction();
+                    BubblePropScript propScript = gameObject.GetComponent<BubblePropScript>();
+                    propScript.PropExecuteFunction();
                 }
                 break;
 
@@ -487,17 +485,17 @@ public class BubbleBaseScript : MonoBehaviour
 
         for (int i = 0; i < slectIndexs.Length; i++)
         {
-            int index_ = slectIndexs[i];
-            if (adjacentPlayObjects[index_] != null)
+            int index = slectIndexs[i];
+            if (adjacentPlayObjects[index] != null)
             {
-                BubbleBaseScript otherScript = adjacentPlayObjects[index_];
-                Vector3 dir1 = (otherScript.GetPosition() - myTransform.position).normalized;
+                BubbleBaseScript otherScript = adjacentPlayObjects[index];
+                Vector3 otherDir = (otherScript.GetPosition() - myTransform.position).normalized;
                 // Each neighbour gets the speed projected onto its own direction. Example: speed 1
                 // toward a neighbour 60° off course passes on 0.5.
-                float angleCurrent = Vector3.Angle(dir1, tmpMyDir) / 180 * Mathf.PI;
+                float angleCurrent = Vector3.Angle(otherDir, tmpMyDir) / 180 * Mathf.PI;
                 float cosAngle = Mathf.Cos(angleCurrent);
                 float tmpOtherSpeed = tmpMySpeed * cosAngle;
-                otherScript.OrderMoveBubble(Mathf.Abs(tmpOtherSpeed), dir1);
+                otherScript.OrderMoveBubble(Mathf.Abs(tmpOtherSpeed), otherDir);
             }
 
         }
@@ -807,7 +805,7 @@ public class BubbleBaseScript : MonoBehaviour
         // Once at least three bubbles are marked to burst, a marked bubble is left alone instead
         // of being replaced.
         if (isMarkBurst &&
-            BubbleGenerate.Instance.markBurstAccount >= 3)
+            BubbleGenerate.Instance.markBurstAccount >= BubbleGenerate.limitBurstCount)
         {
             return;
         }
@@ -971,9 +969,9 @@ public class BubbleBaseScript : MonoBehaviour
         if (burstType < PubbleColorType.PUBBLE_YELLOW_TYPE ||
             burstType > PubbleColorType.PUBBLE_RED_TYPE)
         {
-            ArrayList remainBubble = BubbleGenerate.Instance.GetRemainObjectPerfabs();
+            ArrayList remainBubble = BubbleGenerate.Instance.GetRemainColorTypes();
             int index = Random.Range(0, remainBubble.Count);
-            burstType = (PubbleColorType)((int)remainBubble[index]);
+            burstType = (PubbleColorType)remainBubble[index];
         }
 
         GameObject effect = Resources.Load("Animal_Effects/bingposuiEffect/bingdongxiaoguo") as GameObject;

@@ -89,7 +89,7 @@ public class BubbleDropScript : BubbleBaseScript {
         for (int i = 0; i < adjacentPlayObjects.Length; i++) {
             BubbleBaseScript other = adjacentPlayObjects[i];
             float angle = adjacentObjectsAngles[i] * Mathf.Deg2Rad;
-            Vector3 cellPos = myPos + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * BubbleGenerate.bubble_radius;
+            Vector3 cellPos = myPos + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * BubbleGenerate.bubble_width;
             if ((other == null || !other.IsValid()) && Mathf.Abs(cellPos.x) < 3.6f && cellPos.y < topY + 0.1f) {
                 BubbleGenerate.Instance.CreateOneBubble(color, myPos, i);
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class BubbleGenerate : MonoBehaviour
 {
-    public const float bubble_radius = 0.73f;
+    public const float bubble_width = 0.73f;
     [HideInInspector]
     public const int limitBurstCount = 3;
 	private const int coolLimitNum = 2;
@@ -71,7 +71,7 @@ public class BubbleGenerate : MonoBehaviour
         targetPos = GameObject.Find("DragScorePosition").transform.position;
         shootPosition = GameObject.Find("PlayLayer/LogicParent/OtherContainer/PositionParent/FirstPosition").transform.position;
 
-        bubbleLayerMask = 1 << LayerMask.NameToLayer(("PlayObject"));
+        bubbleLayerMask = 1 << LayerMask.NameToLayer("PlayObject");
 
     }
     void Start()
@@ -92,20 +92,20 @@ public class BubbleGenerate : MonoBehaviour
         markTopPubblePostion = new Vector3[rowPubbleNum];
         // This is the vertical gap between hex rows: sqrt(3)*0.73/2 ≈ 0.632. Every row step and
         // neighbour offset in Y uses it.
-        markMoveUnit = Mathf.Sqrt(3) * bubble_radius / 2f;
+        markMoveUnit = Mathf.Sqrt(3) * bubble_width / 2f;
 
         markTopRowPubble = new BubbleBaseScript[rowPubbleNum];
         allBubbleRowNum = UserInstanse.GetInstance().PubbleAllRowInfo.Count;
         if (rowPubbleNum % 2 == 0)
         {
-            // Rows alternate a half-bubble offset of 0.365, which is half of bubble_radius. With
+            // Rows alternate a half-bubble offset of 0.365, which is half of bubble_width. With
             // 10 per row, an even count, this gives -(10.5)/2*0.73 + 0.365 = -3.4675 as the first
             // centre, so the widest row spans about ±3.84.
-            leftStartMargin = -(rowPubbleNum + 0.5f) / 2f * bubble_radius + 0.365f;
+            leftStartMargin = -(rowPubbleNum + 0.5f) / 2f * bubble_width + 0.365f;
         }
         else
         {
-            leftStartMargin = -(rowPubbleNum + 0.5f) / 2f * bubble_radius;
+            leftStartMargin = -(rowPubbleNum + 0.5f) / 2f * bubble_width;
         }
     }
 
@@ -227,7 +227,7 @@ public class BubbleGenerate : MonoBehaviour
             {
                 markTopPubblePostion[i] = new Vector3(markCurrentPointX, markCurrentPointY, 0);
             }
-            markCurrentPointX = markCurrentPointX + bubble_radius;
+            markCurrentPointX = markCurrentPointX + bubble_width;
         }
 
         markCurrentPointY = markCurrentPointY + markMoveUnit;
@@ -245,7 +245,7 @@ public class BubbleGenerate : MonoBehaviour
         float posY = 0;
         if (index == 0)
         {
-            posX = originalPos.x + bubble_radius;
+            posX = originalPos.x + bubble_width;
             posY = originalPos.y;
         }
         else if (index == 1)
@@ -260,7 +260,7 @@ public class BubbleGenerate : MonoBehaviour
         }
         else if (index == 3)
         {
-            posX = originalPos.x - bubble_radius;
+            posX = originalPos.x - bubble_width;
             posY = originalPos.y;
         }
         else if (index == 4)
@@ -400,12 +400,12 @@ public class BubbleGenerate : MonoBehaviour
 
         Vector3 raycastDir = new Vector3(1, 0, 0);
         float distanceCon = 7.68f;
-        RaycastHit[] hitobjects = Physics.RaycastAll(raycastOrigin, raycastDir, distanceCon, (int)bubbleLayer);
+        RaycastHit[] hitobjects = Physics.RaycastAll(raycastOrigin, raycastDir, distanceCon, bubbleLayer);
 
         for (int j = 0; j < hitobjects.Length; j++)
         {
             GameObject hitObject = hitobjects[j].collider.gameObject;
-            if (hitObject.tag == ("Play Object"))
+            if (hitObject.tag == "Play Object")
             {
                 BubbleBaseScript pubble = hitObject.GetComponent<BubbleBaseScript>();
                 // Hits fill slots in hit order and are capped at rowPubbleNum. Extra hits are
@@ -430,11 +430,11 @@ public class BubbleGenerate : MonoBehaviour
         if (!alreadyExitBubble)
         {
             raycastOrigin = new Vector3(raycastOrigin.x, raycastOrigin.y + 0.365f, raycastOrigin.z);
-            hitobjects = Physics.RaycastAll(raycastOrigin, raycastDir, distanceCon, (int)bubbleLayer);
+            hitobjects = Physics.RaycastAll(raycastOrigin, raycastDir, distanceCon, bubbleLayer);
             for (int j = 0; j < hitobjects.Length; j++)
             {
                 GameObject hitObject = hitobjects[j].collider.gameObject;
-                if (hitObject.tag == ("Play Object"))
+                if (hitObject.tag == "Play Object")
                 {
                     BubbleBaseScript pubble = hitObject.GetComponent<BubbleBaseScript>();
                     if (markTopRowPubble.Length > j)
@@ -513,14 +513,14 @@ public class BubbleGenerate : MonoBehaviour
 		
         if (isPlayLockLine)
         {
-            SortLockLineParer sortParer = new SortLockLineParer();
-            burstArrTemp.Sort(sortParer);
+            SortLockLineCompare sorter = new SortLockLineCompare();
+            burstArrTemp.Sort(sorter);
 
         }
         else         //由小到大
         {
-            SortDisCompare sortParer = new SortDisCompare(originPos);
-            burstArrTemp.Sort(sortParer);
+            SortDisCompare sorter = new SortDisCompare(originPos);
+            burstArrTemp.Sort(sorter);
         }
 
        
@@ -664,8 +664,7 @@ public class BubbleGenerate : MonoBehaviour
     {
         if (index < allBubbleScriptsArr.Count)
         {
-            BubbleBaseScript scriptBase = allBubbleScriptsArr[index] as BubbleBaseScript;
-            return scriptBase;
+            return allBubbleScriptsArr[index] as BubbleBaseScript;
         }
         else
         {
@@ -713,7 +712,7 @@ public class BubbleGenerate : MonoBehaviour
         {
             // The grid counts as empty only when no plain colour (type 1..7) is left unmarked and
             // no help bubble remains.
-            if (script != null && (int)script.baseBubbleType <= 7 && !script.isMarkBurst)
+            if (script != null && script.baseBubbleType <= PubbleColorType.PUBBLE_RED_TYPE && !script.isMarkBurst)
             {
                 return false;
             }
@@ -804,8 +803,7 @@ public class BubbleGenerate : MonoBehaviour
         }
         else
         {
-            BubbleBaseScript script = allBubbleScriptsArr[index] as BubbleBaseScript;
-            return script;
+            return allBubbleScriptsArr[index] as BubbleBaseScript;
         }
     }
 
@@ -837,37 +835,37 @@ public class BubbleGenerate : MonoBehaviour
             prepareBubbleNum = StrikeManager.Instance.GetPrepareBubbleNum();
         }
     }
-    public ArrayList GetRemainObjectPerfabs()
+    public ArrayList GetRemainColorTypes()
     {
-        ArrayList btories = new ArrayList();
+        ArrayList remainTypes = new ArrayList();
 
         if (prepareBubbleNum == 0)
         {
             GetPrepareLimitNum();
         }
 
-        int cout = allBubbleScriptsArr.Count;
+        int count = allBubbleScriptsArr.Count;
         
         // The limit is clamped to the current count and stays lowered for later calls.
-        if (cout < prepareBubbleNum)
+        if (count < prepareBubbleNum)
         {
-            prepareBubbleNum = cout;
+            prepareBubbleNum = count;
         }
 
         for (int i = 0; i < prepareBubbleNum; i++)
         {
             // The scan runs from the end of the list, the bottom of the grid. Only distinct plain
             // colours 1..7 are collected, in first-seen order.
-            BubbleBaseScript tempScript = allBubbleScriptsArr[cout - 1 - i] as BubbleBaseScript;
+            BubbleBaseScript tempScript = allBubbleScriptsArr[count - 1 - i] as BubbleBaseScript;
             if (tempScript != null)
             {
                 PubbleColorType tempType = tempScript.baseBubbleType;
-                if (((int)tempType) <= 7 && ((int)tempType) > 0)
+                if (tempType <= PubbleColorType.PUBBLE_RED_TYPE && tempType > PubbleColorType.PUBBLE_EMPTY_TYPE)
                 {
                     bool isExit = false;
-                    foreach (PubbleColorType batoryType in btories)
+                    foreach (PubbleColorType remainType in remainTypes)
                     {
-                        if (tempType == batoryType)
+                        if (tempType == remainType)
                         {
                             isExit = true;
                             break;
@@ -875,12 +873,12 @@ public class BubbleGenerate : MonoBehaviour
                     }
                     if (!isExit)
                     {
-                        btories.Add(tempType);
+                        remainTypes.Add(tempType);
                     }
                 }
             }
         }
-		return btories;
+		return remainTypes;
     }
 
     /// <summary>
@@ -902,7 +900,7 @@ public class BubbleGenerate : MonoBehaviour
         PubbleColorType shootType = StrikeManager.Instance.GetCurrentBubbleType();
         // lastBubbleType is only updated for plain colours, so special shots do not affect the
         // "differ from last" rule.
-        if ((int)shootType <= 7)
+        if (shootType <= PubbleColorType.PUBBLE_RED_TYPE)
         {
             lastBubbleType = shootType;
         }
@@ -924,9 +922,9 @@ public class BubbleGenerate : MonoBehaviour
                 float distance = 10.0f;
                 bool hasOther = false;
                 RaycastHit[] hits = Physics.RaycastAll(rayPos, rayDir.normalized, distance, bubbleLayerMask);
-                foreach (RaycastHit aner in hits)
+                foreach (RaycastHit hit in hits)
                 {
-                    if (aner.collider != null)
+                    if (hit.collider != null)
                     {
                         hasOther = true;
                         break;
@@ -938,9 +936,9 @@ public class BubbleGenerate : MonoBehaviour
                     Vector3 rightRayDir = shootPosition - rightRayPos;
 
                     RaycastHit[] rightRayHits = Physics.RaycastAll(rightRayPos, rightRayDir.normalized, distance, bubbleLayerMask);
-                    foreach (RaycastHit aner in rightRayHits)
+                    foreach (RaycastHit hit in rightRayHits)
                     {
-                        if (aner.collider != null)
+                        if (hit.collider != null)
                         {
                             hasOther = true;
                             break;
@@ -973,7 +971,7 @@ public class BubbleGenerate : MonoBehaviour
         {
             int index = length - 1 - i;
             BubbleBaseScript tempScript = allBubbleScriptsArr[index] as BubbleBaseScript;
-            if (tempScript != null && ((int)tempScript.baseBubbleType) <= 7)
+            if (tempScript != null && tempScript.baseBubbleType <= PubbleColorType.PUBBLE_RED_TYPE)
             {
                 lastBubbleType = tempScript.baseBubbleType;
                 return lastBubbleType;
@@ -1109,10 +1107,10 @@ public class BubbleGenerate : MonoBehaviour
 
     private class SortDisCompare : IComparer
     {
-        private Vector3 oririnPos = Vector3.zero;
+        private Vector3 originPos = Vector3.zero;
         public SortDisCompare(Vector3 origin)
         {
-            oririnPos = origin;
+            originPos = origin;
         }
 
         public int Compare(object one, object two)
@@ -1123,8 +1121,8 @@ public class BubbleGenerate : MonoBehaviour
             Vector3 oneScriptPos = oneScript.transform.position;
             Vector3 twoScriptPos = twoScript.transform.position;
 
-            float oneDis = Vector3.Distance(oneScriptPos, oririnPos);
-            float twoDis = Vector3.Distance(twoScriptPos, oririnPos);
+            float oneDis = Vector3.Distance(oneScriptPos, originPos);
+            float twoDis = Vector3.Distance(twoScriptPos, originPos);
 
             if (oneDis < twoDis)
             {
@@ -1145,9 +1143,9 @@ public class BubbleGenerate : MonoBehaviour
     /// Chain-line order: ascending Y, then ascending X, so the line sweeps row by row from the
     /// bottom, left to right.
     /// </summary>
-    private class SortLockLineParer : IComparer
+    private class SortLockLineCompare : IComparer
     {
-        public SortLockLineParer()
+        public SortLockLineCompare()
         {
 
         }

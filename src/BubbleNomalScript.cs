@@ -7,8 +7,8 @@ public class BubbleNomalScript : BubbleBaseScript {
         foreach (BubbleBaseScript tmpScript in adjacentPlayObjects) {
             if (tmpScript != null && tmpScript.baseBubbleType >= PubbleColorType.PUBBLE_LIGHT_TYPE 
                 && tmpScript.baseBubbleType <= PubbleColorType.PUBBLE_ENERGY_TYPE) {
-                BubbleDropScript tmpPropScript = tmpScript.gameObject.GetComponent<BubbleDropScript>();
-                tmpPropScript.ExefunctionDropProp();
+                BubbleDropScript dropScript = tmpScript.gameObject.GetComponent<BubbleDropScript>();
+                dropScript.ExefunctionDropProp();
             }
         }
         // This runs after the power-ups next to the bubble have fired so the board check sees

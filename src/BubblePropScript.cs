@@ -8,14 +8,14 @@ public class BubblePropScript :BubbleBaseScript {
     /// </summary>
     public void PropObjectCollidedTopLimit(GameObject collidedObject) {
         float tmpPubbleX = gameObject.transform.localPosition.x;
-        Vector3 markTarGetPos = Vector3.zero;
+        Vector3 targetPos = Vector3.zero;
         for (int i = 0; i < BubbleGenerate.Instance.markTopPubblePostion.Length; i++) {
             if (Mathf.Abs(tmpPubbleX - BubbleGenerate.Instance.markTopPubblePostion[i].x) < 0.365f) {
-                markTarGetPos = BubbleGenerate.Instance.markTopPubblePostion[i];
+                targetPos = BubbleGenerate.Instance.markTopPubblePostion[i];
                 break;
             }
         }
-        gameObject.transform.localPosition = markTarGetPos;
+        gameObject.transform.localPosition = targetPos;
         // Neighbours are worked out again after the snap because the position has changed.
         CalculateAdjacentObjects();
         PropExecuteFunction();
@@ -63,8 +63,8 @@ public class BubblePropScript :BubbleBaseScript {
         for (int i = 0; i < adjacentObjectsAngles.Length; i++) {
             for (int j = 0; j < 2; j++) {
                 float angles = (adjacentObjectsAngles[i] + markAngles * j) * Mathf.Deg2Rad;
-                Vector3 mNormDirection = new Vector3(Mathf.Cos(angles), Mathf.Sin(angles), 0);
-                RaycastHit[] tmpHitArr = Physics.RaycastAll(transform.position, mNormDirection, 1.46f, pubbleLayerMask); 
+                Vector3 direction = new Vector3(Mathf.Cos(angles), Mathf.Sin(angles), 0);
+                RaycastHit[] tmpHitArr = Physics.RaycastAll(transform.position, direction, 1.46f, pubbleLayerMask); 
                 for (int k = 0; k < tmpHitArr.Length; k++) {
                     GameObject tmpHitObj = tmpHitArr[k].collider.gameObject;
                     if (tmpHitObj.tag == "Play Object") {
@@ -87,14 +87,13 @@ public class BubblePropScript :BubbleBaseScript {
         crushEffect = Instantiate(tmpObj ) as GameObject;
         if (crushEffect != null) {
             crushEffect.transform.parent = transform.parent;
-            Vector3 tmpPos = transform.position;
             crushEffect.transform.position = new Vector3(0f, -6.4f, 0f);
         }  
         HiddenMe();
         //销毁之前的粒子特效
-        GameObject ObjNew = GameObject.Find ("CJ_guangqiuPerfab(Clone)");
-        if (ObjNew != null) {
-            Destroy (ObjNew);
+        GameObject oldEffect = GameObject.Find ("CJ_guangqiuPerfab(Clone)");
+        if (oldEffect != null) {
+            Destroy (oldEffect);
         }
         SlidePlayPanel.Instance.StopSlide();
         // The delegate is set before the coroutine starts so SlidePlayPanel can call back when the
@@ -107,15 +106,15 @@ public class BubblePropScript :BubbleBaseScript {
         float crush_speed = SlidePlayPanel.Instance.GetCrushSpeed();
         // The bottom position is read once. If there is no bottom bubble it is Vector3.zero.
         Vector3 bottomPos = ManageBottomBubble.Instance.GetBottomPosition();
-        bool isStep = false;
-        while (!isStep) {
+        bool isReached = false;
+        while (!isReached) {
             Vector3 newPos = new Vector3(0, crushEffect.transform.position.y + crush_speed * Time.deltaTime, 0) ;
             crushEffect.transform.position = newPos;
             float distance = Mathf.Abs(bottomPos.y - newPos.y);
             // The loop stops when the wave comes within 0.1 of the target or has passed it, as a
             // single step can at high speed times a large frame time.
             if (distance < 0.1 || newPos.y > bottomPos.y) {
-                isStep = true;
+                isReached = true;
                 SlidePlayPanel.Instance.ExeCrushFunction();
             }
             yield return null;

@@ -10,9 +10,8 @@ public class PubbleInfo
     /// </summary>
     public PubbleInfo(string itemString)
     {
-        string[] tempItems = itemString.Split(','); ;
-        int tempColor = int.Parse(tempItems[0]);
-        ColorType = (PubbleColorType)tempColor;
+        string[] tempItems = itemString.Split(',');
+        ColorType = (PubbleColorType)int.Parse(tempItems[0]);
         if (tempItems.Length > 1)
             dyeColorIndex = int.Parse(tempItems[1]);
     }
@@ -65,8 +64,8 @@ public class PubblePageInfo
     /// <summary>
     /// Dictionary.Add throws on a duplicate row index.
     /// </summary>
-    public void PubblePageAddRowInfo(PubbleRowInfo rowInfo, int i)
+    public void PubblePageAddRowInfo(PubbleRowInfo rowInfo, int rowIndex)
     {
-        m_PubblePageDic.Add(i, rowInfo);
+        m_PubblePageDic.Add(rowIndex, rowInfo);
     }
 }

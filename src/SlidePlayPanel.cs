@@ -304,37 +304,37 @@ public class SlidePlayPanel : MonoBehaviour
     }
 
     //快速向下移动
-    private void SlideFastestType(Transform tmf)
+    private void SlideFastestType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y - old_FastestSpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
     }
     //较快向下移动
-    private void SlideQuickType(Transform tfm)
+    private void SlideQuickType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y - old_QuickSpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
     }
     //正常速度下移动(线刷新) OLD MODEL
-    private void SlideConstantType(Transform tfm)
+    private void SlideConstantType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y - old_ConstantSpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
     }
     //稍慢的速度向下移动
-    private void SlideSlowlySpeedType(Transform tfm)
+    private void SlideSlowlySpeedType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y - old_SlowlySpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
     }
     //正常移速 New...
-    private void SlideNewStopType(Transform tmf)
+    private void SlideNewStopType(Transform bottomTransform)
     {
-        Vector3 curPos = tmf.position;
+        Vector3 curPos = bottomTransform.position;
         // In the new model the bottom bubble is kept between new_LowPositon and new_HeightPositon,
         // with a 0.2 dead zone on each side. For example, if the low line is at y=-2, the cluster
         // only moves up once the bottom drops below -2.2.
@@ -358,33 +358,33 @@ public class SlidePlayPanel : MonoBehaviour
         }
     }
     //快速向上移动 NEW
-    private void SlideNewQuickUpType(Transform tfm)
+    private void SlideNewQuickUpType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y + new_QuickUpSpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
         // Moving up stops as soon as the bottom bubble rises above the low line, which returns the
         // panel to the hold state.
-        if (tfm.position.y > new_LowPositon.y)
+        if (bottomTransform.position.y > new_LowPositon.y)
         {
             type_CurrentSlideType = SlideType.SLIDE_NEW_MID_STOP_TYPE;
         }
     }
     //快速向下移动 NEW
-    private void SlideNewQuickDownType(Transform tfm)
+    private void SlideNewQuickDownType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         Vector3 tmpVecNew = new Vector3(tmpVecOld.x, tmpVecOld.y - new_QuickDownSpeed * Time.deltaTime, tmpVecOld.z);
         transform.position = tmpVecNew;
         // Moving down ends when the bottom bubble drops below the low line, not the high line, so
         // the panel comes back down to just under the low line.
-        if (tfm.position.y < new_LowPositon.y)
+        if (bottomTransform.position.y < new_LowPositon.y)
         {
             type_CurrentSlideType = SlideType.SLIDE_NEW_MID_STOP_TYPE;
         }
     }
     //捣乱质疑举动
-    private void SlidePropCrushType(Transform tfm)
+    private void SlidePropCrushType(Transform bottomTransform)
     {
         Vector3 tmpVecOld = transform.position;
         // The crush moves the panel up at 3 units per second until the total rise passes
@@ -535,7 +535,7 @@ public class SlidePlayPanel : MonoBehaviour
     {
         type_LastSlideType = type_CurrentSlideType;
         type_CurrentSlideType = SlideType.SLIDE_BOSS2_DOWN_SLIDE_TYPE;
-        boss2_DownDis = BubbleGenerate.Instance.markMoveUnit * 1.0f;
+        boss2_DownDis = BubbleGenerate.Instance.markMoveUnit;
         // This uses the same fixed-step rule as the top-panel rise. Both this transform and the
         // top panel move down by each step, keeping them together, for one markMoveUnit in total.
         boss2_PerMowDis = boss2_DownSpeed * Time.deltaTime;
@@ -564,7 +564,7 @@ public class SlidePlayPanel : MonoBehaviour
 
     #region anytime need to check logic
 
-    private void ManageAnyTimeToCheck(Transform tfm)
+    private void ManageAnyTimeToCheck(Transform bottomTransform)
     {
         // Once stopped, no warning, speed, fail or win check runs, so a win or fail can only fire
         // once until the slide is restarted.
@@ -573,7 +573,7 @@ public class SlidePlayPanel : MonoBehaviour
             ManageWarningSound();
             CheckAnyTimeSlideType();
             
-            CheckGameFail(tfm);
+            CheckGameFail(bottomTransform);
             CheckGameWin();
         }
     }
@@ -628,7 +628,7 @@ public class SlidePlayPanel : MonoBehaviour
     /// <summary>
     /// 检测游戏失败
     /// </summary>
-    private void CheckGameFail(Transform tfm)
+    private void CheckGameFail(Transform bottomTransform)
     {
         // Fail is only checked while shooting is allowed, so no loss can trigger during crush,
         // panel moves, boss slides, stops, the tutorial, or when no bubbles remain.
@@ -641,13 +641,13 @@ public class SlidePlayPanel : MonoBehaviour
             case PlayModelStyle.PLAY_NORMAL_STYLE:
             case PlayModelStyle.PLAY_CHANLLENGE_STYLE:
             case PlayModelStyle.PLAY_LIMIT_STYLE:
-                if (tfm != null)
+                if (bottomTransform != null)
                 {
                     #region 是否收到底线下降破坏
 
                     // Only the line-based modes can fail by height. The new step and time modes
                     // lose through their own counters.
-                    if (tfm.position.y < old_DieLinePositon.y)
+                    if (bottomTransform.position.y < old_DieLinePositon.y)
                     {
                         if (type_CurrentSlideType != SlideType.SLIDE_STOP_SLIDE_TYPE)
                         {
@@ -833,7 +833,7 @@ public class SlidePlayPanel : MonoBehaviour
     /// <returns>The_hook_can_shoot? BUBBLE TRUE</returns>
     public bool IsCanShootBubbleState()
     {
-        bool flag = false;
+        bool canShoot = false;
         // Shooting is blocked during intro, crush, panel or boss moves, stops and the tutorial,
         // and once no bubbles remain. Snow and disappear still allow shooting.
         if (type_CurrentSlideType != SlideType.SLIDE_SHOW_ALL_TYPE &&
@@ -843,10 +843,10 @@ public class SlidePlayPanel : MonoBehaviour
             type_CurrentSlideType != SlideType.SLIDE_STOP_SLIDE_TYPE &&
             type_CurrentSlideType != SlideType.SLIDE_STOP_TUITION_TYPE && !BubbleGenerate.Instance.IsNullOfScriptArr())
         {
-            flag = true;
+            canShoot = true;
         }
 
-        return flag;
+        return canShoot;
     }
 
     /// <summary>

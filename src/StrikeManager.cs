@@ -161,7 +161,7 @@ public class StrikeManager : MonoBehaviour {
         if (!isWinShoot)
         {
             PubbleColorType bubbleType = GetCurrentBubbleType();
-            ArrayList remainIndexs = BubbleGenerate.Instance.GetRemainObjectPerfabs();
+            ArrayList remainIndexs = BubbleGenerate.Instance.GetRemainColorTypes();
             // An empty remaining-colour list keeps whatever bubble is loaded.
             if (remainIndexs.Count <= 0)
             {
@@ -431,7 +431,7 @@ public class StrikeManager : MonoBehaviour {
     
     private PubbleColorType GetRandomBubbleType(PubbleColorType exitColor = PubbleColorType.PUBBLE_EMPTY_TYPE)
     {
-        ArrayList tmpList = BubbleGenerate.Instance.GetRemainObjectPerfabs();
+        ArrayList tmpList = BubbleGenerate.Instance.GetRemainColorTypes();
         // A single remaining colour is returned even when it equals exitColor.
         if (tmpList.Count == 1)
         {

@@ -8,7 +8,7 @@ using UnityEngine;
 public class StrikeObject : MonoBehaviour {
 
     private const float shootSpeed = 18f;
-    private const float bubbleRadius = BubbleGenerate.bubble_radius / 2f;
+    private const float bubbleRadius = BubbleGenerate.bubble_width / 2f;
 
     public GameObject markShootPubleObject;
     public bool isShooting;

@@ -276,24 +276,24 @@ public class TouchManager : MonoBehaviour
     IEnumerator ChangeLineBubble(GameObject bubbleObject, PubbleColorType targetColor)
     {
         // Rays start from this saved position, not from wherever the bubble is after the wait.
-        Vector3 oririnPos = bubbleObject.transform.position;
+        Vector3 originPos = bubbleObject.transform.position;
 
-        ShowGrayGround(1, oririnPos);
+        ShowGrayGround(1, originPos);
         yield return new WaitForSeconds(0.2f);
         HiddeGrayGround();
 
         GameObject guangObject = Resources.Load("Animal_Effects/shuaziEffect/wenjian/BrushEffectPerfab") as GameObject;
         GameObject cloneObject = GameObject.Instantiate(guangObject) as GameObject;
         cloneObject.transform.parent = bubbleObject.transform.parent;
-        cloneObject.transform.position = new Vector3(oririnPos.x, oririnPos.y, -2.0f);
+        cloneObject.transform.position = new Vector3(originPos.x, originPos.y, -2.0f);
 
         Vector3 backDirection = new Vector3(-1.0f, 0, 0);
         Vector3 backForwordDic = new Vector3(1.0f, 0, 0);
         float rayDis = 10.0f;
         // Only the PlayObject layer, 10 units each side. A ray starting inside the tapped bubble's
         // collider does not report it, so that bubble keeps its own type.
-        RaycastHit[] leftOldResults = Physics.RaycastAll(oririnPos, backDirection, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
-        RaycastHit[] RightResults = Physics.RaycastAll(oririnPos, backForwordDic, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
+        RaycastHit[] leftOldResults = Physics.RaycastAll(originPos, backDirection, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
+        RaycastHit[] RightResults = Physics.RaycastAll(originPos, backForwordDic, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
 
         RaycastHit[] leftNewRes = null;
         // The left hits are reversed from the order returned. Index i then takes one left and one

@@ -24,7 +24,7 @@ public class LevelUI : MonoBehaviour {
     private float starMoveSp = 0.5f;
     private float countSpendTime = 0.2f;
 
-    private float dailyTime = 0.5f;
+    private float delayTime = 0.5f;
 
 	// Use this for initialization
 	void Start () {
@@ -278,12 +278,12 @@ public class LevelUI : MonoBehaviour {
             GameObject scrollView = GameObject.Find("Scroll View");
             UIPanel scrollPanel = scrollView.GetComponent<UIPanel>();
 
-            Vector2 vec2 = Configuration.GetFocusVect2(correctLevel);
+            Vector2 focusOffset = Configuration.GetFocusVect2(correctLevel);
 
             // Panel position and clipOffset are set as exact opposites so the clipped region stays
             // over the same content.
-            scrollView.transform.localPosition = new Vector3(-vec2.x, -vec2.y, 0);
-            scrollPanel.clipOffset = vec2;
+            scrollView.transform.localPosition = new Vector3(-focusOffset.x, -focusOffset.y, 0);
+            scrollPanel.clipOffset = focusOffset;
         }
     }
 
@@ -300,8 +300,8 @@ public class LevelUI : MonoBehaviour {
             correctLevel = maxBarrLevel;
         }
         //get target offect worldposition.
-        Vector2 vec2 = Configuration.GetFocusVect2(correctLevel);
-        if (vec2 != Vector2.zero)
+        Vector2 focusOffset = Configuration.GetFocusVect2(correctLevel);
+        if (focusOffset != Vector2.zero)
         {
             GameObject scrollView = GameObject.Find("Scroll View");
             
@@ -317,8 +317,8 @@ public class LevelUI : MonoBehaviour {
             bool isMove = true;
             // Per-frame steps are fixed from the first frame's deltaTime, so the real duration
             // varies with frame rate; 3 seconds at level 0, else 0.5.
-            float speedX = ((vec2.x - Mathf.Abs(scrollPanel.clipOffset.x)) / spendTime) * Time.deltaTime;
-            float speedY = ((vec2.y - Mathf.Abs(scrollPanel.clipOffset.y)) / spendTime) * Time.deltaTime;
+            float speedX = ((focusOffset.x - Mathf.Abs(scrollPanel.clipOffset.x)) / spendTime) * Time.deltaTime;
+            float speedY = ((focusOffset.y - Mathf.Abs(scrollPanel.clipOffset.y)) / spendTime) * Time.deltaTime;
 
             float originx = scrollPanel.clipOffset.x;
             float originy = scrollPanel.clipOffset.y;
@@ -329,19 +329,19 @@ public class LevelUI : MonoBehaviour {
                 originy += speedY;
                 // Snapping within two steps plus 5 units keeps the loop from overshooting and
                 // oscillating around the target.
-                if (Mathf.Abs(originx - vec2.x) <= Mathf.Abs(speedX * 2) + 5)
+                if (Mathf.Abs(originx - focusOffset.x) <= Mathf.Abs(speedX * 2) + 5)
                 {
-                    originx = vec2.x;
+                    originx = focusOffset.x;
                 }
-                if (Mathf.Abs(originy - vec2.y) <= Mathf.Abs(speedY * 2) +5)
+                if (Mathf.Abs(originy - focusOffset.y) <= Mathf.Abs(speedY * 2) +5)
                 {
-                    originy = vec2.y;
+                    originy = focusOffset.y;
                 }
 
                 scrollView.transform.localPosition = new Vector3(-Mathf.Abs(originx), -Mathf.Abs(originy), 0);
                 scrollPanel.clipOffset = new Vector2(Mathf.Abs(originx), Mathf.Abs(originy));
 
-                if (Mathf.Abs(originx - vec2.x) <= Mathf.Abs(speedX * 2) + 5 && Mathf.Abs(originy - vec2.y) <= Mathf.Abs(speedY * 2) + 5)
+                if (Mathf.Abs(originx - focusOffset.x) <= Mathf.Abs(speedX * 2) + 5 && Mathf.Abs(originy - focusOffset.y) <= Mathf.Abs(speedY * 2) + 5)
                 {
                     isMove = false;
                 }
@@ -532,7 +532,7 @@ public class LevelUI : MonoBehaviour {
             }
         }
 
-        yield return new WaitForSeconds(this.dailyTime);
+        yield return new WaitForSeconds(this.delayTime);
 
         if (UserInstanse.GetInstance().GetOpenNextMark())
         {

@@ -83,10 +83,7 @@ public class PlayModelLogic:MonoBehaviour {
 		{
 			// The three level values are passed through to the helper controller in this order;
 			// this class reads none of them.
-			int keyColor = leveInfo.help_one_num;
-			int aimColor = leveInfo.help_two_num;
-			int helpColor = leveInfo.help_thr_num;
-			HelpController.Instance.ControllerHelp(keyColor,aimColor,helpColor);
+			HelpController.Instance.ControllerHelp(leveInfo.help_one_num,leveInfo.help_two_num,leveInfo.help_thr_num);
 		}
 
 		//create boss pubble
@@ -146,21 +143,21 @@ public class PlayModelLogic:MonoBehaviour {
 		if(extra == null || extra.tutorNum <= 0){
 			return;
 		}
-		bool flagT = true;
+		bool isFirst = true;
 		// The first creature spawns at a random height between 4 and 5, and each later one is
 		// placed one unit higher.
 		float height = UnityEngine.Random.Range (4f,5f);
 		for(int i = 0; i < extra.tutorNum; i++){
-			if(!flagT){
+			if(!isFirst){
 				height ++;
 			}
-			flagT = false;
-			GameObject temp = Resources.Load ("Animal_Effects/xiaowuguiEffect/TutoriPerfab") as GameObject;
-			GameObject cloneT = Instantiate(temp) as GameObject;
-			cloneT.transform.parent = transform.parent;
-			cloneT.transform.localPosition = new Vector3(UnityEngine.Random.Range(-3.2f,3.2f),height,-1.8f);
+			isFirst = false;
+			GameObject tutorPrefab = Resources.Load ("Animal_Effects/xiaowuguiEffect/TutoriPerfab") as GameObject;
+			GameObject tutorObject = Instantiate(tutorPrefab) as GameObject;
+			tutorObject.transform.parent = transform.parent;
+			tutorObject.transform.localPosition = new Vector3(UnityEngine.Random.Range(-3.2f,3.2f),height,-1.8f);
 			// tutorSpeed must hold at least tutorNum entries, or indexing it here throws.
-			cloneT.GetComponent<TutorAnimScript>().SetTutorMoveSpeed(extra.tutorSpeed[i]);
+			tutorObject.GetComponent<TutorAnimScript>().SetTutorMoveSpeed(extra.tutorSpeed[i]);
 		}
 	}
 
@@ -379,16 +376,16 @@ public class PlayModelLogic:MonoBehaviour {
 		int intTime = Mathf.FloorToInt(time_SurplusTimeNum);
 		int min = intTime / 60;
 		int sec = intTime % 60;
-		// The step threshold of 10 doubles as the two-digit limit here; for example, 75 s gives
-		// min 1 and sec 15, which shows as "01:15".
-		if (min < step_WarningStepNum) {
+		// Each part has two digits; for example, 75 s gives min 1 and sec 15, which shows as
+		// "01:15".
+		if (min < 10) {
 			timeStr += "0";
 			timeStr += min.ToString();
 		} else {
 			timeStr += min.ToString();
 		}
 		timeStr += ":";
-		if (sec < step_WarningStepNum) {
+		if (sec < 10) {
 			timeStr += "0";
 			timeStr += sec.ToString();
 		} else {
@@ -505,8 +502,8 @@ public class PlayModelLogic:MonoBehaviour {
 	/// </summary>
 	/// <returns><c>true</c>, if model is old was currented, <c>false</c> otherwise.</returns>
 	public bool CurrentModelIsOld(){
-		// This relies on enum order: every style whose value is below 4 counts as old.
-		if ((int)playModeType < 4) {
+		// This relies on enum order: every style before the new-player modes counts as old.
+		if (playModeType < PlayModelStyle.PLAY_NEW_STEP_NORMAL_STYLE) {
 			return true;
 		} return false;
 	}

@@ -126,54 +126,54 @@ public class PlayUIScript : MonoBehaviour {
 	/// <param name="propType">Prop type.</param>
 	/// <param name="isuse">If set to <c>true</c> isuse.</param>
 	public void ChangePropLabelNum(SHOP_PROP_TYPE propType = default(SHOP_PROP_TYPE), bool isuse = true){
-		GameObject obj = null;
+		GameObject propButton = null;
 		switch (propType) {
 		case SHOP_PROP_TYPE.SHOP_PROP_CROSS_TYPE:
 			if(crossObject == null){
 				crossObject = GameObject.Find("UILayer/BottomSprite/BottomProps/CrossButton");
 			}
-			obj = crossObject;
+			propButton = crossObject;
 			break;
 		case SHOP_PROP_TYPE.SHOP_PROP_FIRE_TYPE:
 			if(fireObject == null){
 				fireObject = GameObject.Find("UILayer/BottomSprite/BottomProps/FireButton");
 			}
-			obj = fireObject;
+			propButton = fireObject;
 			break;
 		case SHOP_PROP_TYPE.SHOP_PROP_HAMMAR_TYPE:
 			if(hammerObject == null){
 				hammerObject = GameObject.Find("UILayer/BottomSprite/BottomProps/HammarButton");
 			}
-			obj = hammerObject;
+			propButton = hammerObject;
 			break;
 		case SHOP_PROP_TYPE.SHOP_PROP_BRUSH_TYPE:
 			if(brushObject == null){
 				brushObject = GameObject.Find("UILayer/BottomSprite/BottomProps/BrushButton");
 			}
-			obj = brushObject;
+			propButton = brushObject;
 			break;
 		case SHOP_PROP_TYPE.SHOP_PROP_LOCKLINE_TYPE:
 			if(lockLineObject == null){
 				lockLineObject = GameObject.Find("UILayer/BottomSprite/BottomProps/LockLineButton");
 			}
-			obj = lockLineObject;
+			propButton = lockLineObject;
 			break;
 		case SHOP_PROP_TYPE.SHOP_PROP_SHOOTLINE_TYPE:
 			if(shootLineObject == null){
 				shootLineObject = GameObject.Find("UILayer/BottomSprite/BottomProps/ShootButton");
 			}
-			obj = shootLineObject;
+			propButton = shootLineObject;
 			break;
 		default:
 			break;
 		}
 
 		// A default (zero) prop type or an unmatched button does nothing.
-		if((int)propType == 0 || obj == null){
+		if(propType == SHOP_PROP_TYPE.SHOP_PROP_EMPTY_TYPE || propButton == null){
 			return;
 		}
-		BottomPropItem bo = obj.GetComponent<BottomPropItem> ();
-		bo.UseBubbleProp (propType,isuse);
+		BottomPropItem propItem = propButton.GetComponent<BottomPropItem> ();
+		propItem.UseBubbleProp (propType,isuse);
 	}
 
 	/// <summary>
@@ -256,9 +256,9 @@ public class PlayUIScript : MonoBehaviour {
 	// score when that is positive, and never below 10.
 	int GetBurstScore(){
 		int addScore = 10 * BubbleGenerate.Instance.GetBurstTimes ();
-		int addScoreFromJason = SlidePlayPanel.Instance.extraAddScore;
-		if (addScoreFromJason > 0) {
-			addScore = addScoreFromJason;
+		int extraScore = SlidePlayPanel.Instance.extraAddScore;
+		if (extraScore > 0) {
+			addScore = extraScore;
 		}
 		return Mathf.Max(10,addScore);
 	}

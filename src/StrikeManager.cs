@@ -168,19 +168,19 @@ public class StrikeManager : MonoBehaviour {
                 return;
             }
 
-            // isFind stays true when the loaded colour is absent from the board. The bubble is
+            // isMissing stays true when the loaded colour is absent from the board. The bubble is
             // then replaced, and this repeats until a colour matches.
-            bool isFind = true;
+            bool isMissing = true;
             foreach (PubbleColorType perType in remainIndexs)
             {
                 if (perType == bubbleType)
                 {
-                    isFind = false;
+                    isMissing = false;
                     break;
                 }
             }
 
-            if (isFind)
+            if (isMissing)
             {
                 Destroy(firstShootPubble);
                 InitFirstBubble();
@@ -435,14 +435,14 @@ public class StrikeManager : MonoBehaviour {
         // A single remaining colour is returned even when it equals exitColor.
         if (tmpList.Count == 1)
         {
-            return (PubbleColorType)(int)(tmpList[0]);
+            return (PubbleColorType)tmpList[0];
         }
         else if(tmpList.Count > 0)
         {
             while (true)
             {
                 int index = UnityEngine.Random.Range(0, tmpList.Count);
-                PubbleColorType newColorType = (PubbleColorType)(int)(tmpList[index]);
+                PubbleColorType newColorType = (PubbleColorType)tmpList[index];
                 if (newColorType != exitColor)
                 {
                     return newColorType;
@@ -587,7 +587,7 @@ public class StrikeManager : MonoBehaviour {
         PubbleColorType tmpType = GetCurrentBubbleType();
         // Only types 1 to 7 count toward the phase limits, so prop bubbles do not advance the
         // rule.
-        if ((int)tmpType <= 7)
+        if (tmpType <= PubbleColorType.PUBBLE_RED_TYPE)
         {
             countShootNum++;
         }

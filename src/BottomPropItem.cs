@@ -21,7 +21,7 @@ public class BottomPropItem : MonoBehaviour
     /// Starts false and becomes true once, in CheckState. Until then BottomPropAction returns at
     /// once.
     /// </summary>
-    private bool isStop;
+    private bool isReady;
 
 	void Start()
 	{
@@ -30,7 +30,7 @@ public class BottomPropItem : MonoBehaviour
         ShowCorrectState();
         bottomInfo = Configuration.Instance.GetBottomPropInfo(bottomPropType);
         CountBottomPropEvent();
-        // The press-scale effect stays off until CheckState enables it together with isStop.
+        // The press-scale effect stays off until CheckState enables it together with isReady.
         buttonScaleScript.enabled = false;
         StartCoroutine(CheckState());
 	}
@@ -73,7 +73,7 @@ public class BottomPropItem : MonoBehaviour
 	
 	public void BottomPropAction()
 	{
-        if (!isStop)
+        if (!isReady)
             return;
 
         SoundManager.Instance.PlayKindAudio(AUDIO_TYPE.TOUCH_TYPE);
@@ -111,17 +111,17 @@ public class BottomPropItem : MonoBehaviour
 	/// </summary>
 	private void UseBubbleProp()
 	{
-		PubbleColorType emphiscType = PubbleColorType.PUBBLE_EMPTY_TYPE;
+		PubbleColorType emissionType = PubbleColorType.PUBBLE_EMPTY_TYPE;
 		if(bottomPropType == SHOP_PROP_TYPE.SHOP_PROP_FIRE_TYPE)
         {
-            emphiscType = PubbleColorType.PUBBLE_FIRE_TYPE;
-            StrikeManager.Instance.ExecuteEmissionPropPubble(emphiscType);
+            emissionType = PubbleColorType.PUBBLE_FIRE_TYPE;
+            StrikeManager.Instance.ExecuteEmissionPropPubble(emissionType);
             CancleThreePropState();
 		}
 		else if(bottomPropType == SHOP_PROP_TYPE.SHOP_PROP_CROSS_TYPE)
         {
-            emphiscType = PubbleColorType.PUBBLE_CROSS_TYPE;
-            StrikeManager.Instance.ExecuteEmissionPropPubble(emphiscType);
+            emissionType = PubbleColorType.PUBBLE_CROSS_TYPE;
+            StrikeManager.Instance.ExecuteEmissionPropPubble(emissionType);
             CancleThreePropState();
 		}
 		else if(bottomPropType == SHOP_PROP_TYPE.SHOP_PROP_HAMMAR_TYPE)
@@ -269,12 +269,12 @@ public class BottomPropItem : MonoBehaviour
         // After 1 s it polls every 0.2 s. If the end state is seen on the first poll, input opens
         // at 1.5 s.
         yield return new WaitForSeconds(1.0f);
-        while (!isStop)
+        while (!isReady)
         {
             if (PlayUIScript.Instance.GetShowEndState())
             {
                 yield return new WaitForSeconds(0.5f);
-                isStop = true;
+                isReady = true;
                 buttonScaleScript.enabled = true;
             }
             yield return new WaitForSeconds(0.2f);

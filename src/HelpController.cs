@@ -21,7 +21,7 @@ public class HelpController : MonoBehaviour {
     public UILabel help3_Label;
     private Vector3[] helpPosArr ;
     
-    private Vector3[] tarGetPos ;
+    private Vector3[] targetPos ;
     private Dictionary<PubbleColorType, Vector3> exitPosDic ;
     public GameObject particalCamera ;
     public UISprite helpKindSprite ;
@@ -48,12 +48,10 @@ public class HelpController : MonoBehaviour {
         help_2_Obj.SetActive(false);
         help_3_Obj.SetActive(false);
         
-        float screenRatio = (float) Screen.width / (float) Screen.height;
-        float multiple = screenRatio / 0.59999996f;
-        tarGetPos = new Vector3[3];
-        tarGetPos[0] = new Vector3(2.6f, -4f, 0f);
-        tarGetPos[1] = new Vector3(2.6f, -4.45f, 0f);
-        tarGetPos[2] = new Vector3(2.6f, -4.9f, 0f);
+        targetPos = new Vector3[3];
+        targetPos[0] = new Vector3(2.6f, -4f, 0f);
+        targetPos[1] = new Vector3(2.6f, -4.45f, 0f);
+        targetPos[2] = new Vector3(2.6f, -4.9f, 0f);
         exitPosDic = new Dictionary<PubbleColorType, Vector3>();
     }
     

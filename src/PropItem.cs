@@ -164,7 +164,6 @@ public class PropItem : MonoBehaviour
         ExtraInfo extraInfo = Configuration.GetExtraInfoByBarrIndex(currentPlayIndex);
         LevelInfo playInfo = UserInstanse.GetInstance().LevelData[currentPlayIndex];
         PlayModelStyle modelStyle = (PlayModelStyle)playInfo.type;
-        bool isTuitionLevel = extraInfo != null && extraInfo.tutorNum > 0;
         if (extraInfo != null)
         {
             if (itemInfo.shopPropType == SHOP_PROP_TYPE.SHOP_PROP_ADD_TIME_TYPE)

@@ -117,7 +117,7 @@ public class SoundManager : MonoBehaviour {
 
         // Types beyond audioClips play nothing but still run the mute and restore steps below.
         if (index < audioClips.Length && musicIsCanPlay) {
-            AudioSource.PlayClipAtPoint(audioClips[(int)type], Vector3.zero, audioVolume);
+            AudioSource.PlayClipAtPoint(audioClips[index], Vector3.zero, audioVolume);
         }
 
         if (type == AUDIO_TYPE.WIN_TYPE || type == AUDIO_TYPE.LOSE_TYPE) {

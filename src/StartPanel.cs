@@ -47,7 +47,7 @@ public class StartPanel : MonoBehaviour {
 		{
 			if (managerObject != null)
 			{
-				GameObject instanObj = Instantiate(managerObject) as GameObject;
+				Instantiate(managerObject);
 			}
 		}
 	}

@@ -136,10 +136,10 @@ public class TouchManager : MonoBehaviour
     void TouchPropAction(SHOP_PROP_TYPE propType)
     {
         Vector3 touchDownPos = GetTouchInputWorldPosition();
-        Vector3 midirection = new Vector3(0.0f, 0.0f, 1.0f);
+        Vector3 rayDirection = new Vector3(0.0f, 0.0f, 1.0f);
         float rayDis = 20.0f;
 
-        RaycastHit[] raycastHits = Physics.RaycastAll(touchDownPos, midirection, rayDis);
+        RaycastHit[] raycastHits = Physics.RaycastAll(touchDownPos, rayDirection, rayDis);
         int count = raycastHits.Length;
         for (int i = 0; i < count; ++i)
         {
@@ -209,33 +209,33 @@ public class TouchManager : MonoBehaviour
         return;
     }
 
-    IEnumerator PlayHammerTutorFunction(GameObject tempObject)
+    IEnumerator PlayHammerTutorFunction(GameObject tutorObject)
     {
-        PlayHammerEffect(tempObject);
+        PlayHammerEffect(tutorObject);
         yield return new WaitForSeconds(0.2f);
         SoundManager.Instance.PlayKindAudio(AUDIO_TYPE.KILL_TYPE);
-        TutorAnimScript tutorScript = tempObject.GetComponentInParent<TutorAnimScript>();
+        TutorAnimScript tutorScript = tutorObject.GetComponentInParent<TutorAnimScript>();
         tutorScript.KillTutor();
         tutorScript.ContinueMoveTutor();
     }
 
-    IEnumerator PlayHammerNormalBubbleFunction(GameObject tempObject)
+    IEnumerator PlayHammerNormalBubbleFunction(GameObject bubbleObject)
     {
-        PlayHammerEffect(tempObject);
+        PlayHammerEffect(bubbleObject);
         ShowGrayGround();
         yield return new WaitForSeconds(0.5f);
         HiddeGrayGround();
         SoundManager.Instance.PlayKindAudio(AUDIO_TYPE.KILL_TYPE);
-        PlayHammerEffectBubble(tempObject);
+        PlayHammerEffectBubble(bubbleObject);
     }
 
     //PlayHammerObject
     void PlayHammerEffect(GameObject bubbleObject)
     {
         GameObject effectObject = Resources.Load("Animal_Effects/chuiziEffect/ChuiziEffectPerfab") as GameObject;
-        GameObject coneObject = GameObject.Instantiate(effectObject) as GameObject;
-        coneObject.transform.parent = bubbleObject.transform.parent;
-        coneObject.transform.position = new Vector3(bubbleObject.transform.position.x, bubbleObject.transform.position.y, -5.0f);
+        GameObject cloneObject = GameObject.Instantiate(effectObject) as GameObject;
+        cloneObject.transform.parent = bubbleObject.transform.parent;
+        cloneObject.transform.position = new Vector3(bubbleObject.transform.position.x, bubbleObject.transform.position.y, -5.0f);
     }
 
     bool PlayHammerEffectBubble(GameObject bubbleObject)
@@ -287,13 +287,13 @@ public class TouchManager : MonoBehaviour
         cloneObject.transform.parent = bubbleObject.transform.parent;
         cloneObject.transform.position = new Vector3(originPos.x, originPos.y, -2.0f);
 
-        Vector3 backDirection = new Vector3(-1.0f, 0, 0);
-        Vector3 backForwordDic = new Vector3(1.0f, 0, 0);
+        Vector3 leftDirection = new Vector3(-1.0f, 0, 0);
+        Vector3 rightDirection = new Vector3(1.0f, 0, 0);
         float rayDis = 10.0f;
         // Only the PlayObject layer, 10 units each side. A ray starting inside the tapped bubble's
         // collider does not report it, so that bubble keeps its own type.
-        RaycastHit[] leftOldResults = Physics.RaycastAll(originPos, backDirection, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
-        RaycastHit[] RightResults = Physics.RaycastAll(originPos, backForwordDic, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
+        RaycastHit[] leftOldResults = Physics.RaycastAll(originPos, leftDirection, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
+        RaycastHit[] rightResults = Physics.RaycastAll(originPos, rightDirection, rayDis, 1 << LayerMask.NameToLayer("PlayObject"));
 
         RaycastHit[] leftNewRes = null;
         // The left hits are reversed from the order returned. Index i then takes one left and one
@@ -313,7 +313,7 @@ public class TouchManager : MonoBehaviour
 
         // Steps equal the longer side. With 3 left and 5 right hits there are 5 steps, about 0.5
         // s.
-        int maxLenght = Mathf.Max(leftNewRes.Length, RightResults.Length);
+        int maxLenght = Mathf.Max(leftNewRes.Length, rightResults.Length);
         for (int i = 0; i < maxLenght; ++i )
         {
             if (leftNewRes.Length > i)
@@ -330,9 +330,9 @@ public class TouchManager : MonoBehaviour
                 }
             }
 
-            if (RightResults.Length > i)
+            if (rightResults.Length > i)
             {
-                GameObject hitGameObj = RightResults[i].collider.gameObject;
+                GameObject hitGameObj = rightResults[i].collider.gameObject;
                 BubbleBaseScript baseScript = hitGameObj.GetComponent<BubbleBaseScript>();
                 if (baseScript != null && baseScript.baseBubbleType != PubbleColorType.PUBBLE_HELP_1_TYPE &&
                     baseScript.baseBubbleType != PubbleColorType.PUBBLE_HELP_2_TYPE && 
@@ -351,7 +351,7 @@ public class TouchManager : MonoBehaviour
         BubbleBaseScript bubbleBaseScript = bubbleObject.GetComponent<BubbleBaseScript>();
         // Only types 1 to 7 are accepted. Anything else returns false, so the caller refunds the
         // prop.
-        if ((int)bubbleBaseScript.baseBubbleType > 0 && (int)bubbleBaseScript.baseBubbleType <= 7)
+        if (bubbleBaseScript.baseBubbleType >= PubbleColorType.PUBBLE_YELLOW_TYPE && bubbleBaseScript.baseBubbleType <= PubbleColorType.PUBBLE_RED_TYPE)
         {
             //effect change
             StartCoroutine(ShowLockLineOderEffect(bubbleBaseScript));
@@ -371,7 +371,7 @@ public class TouchManager : MonoBehaviour
         // colour lookup.
         BubbleGenerate.Instance.allBubbleScriptsArr.Remove(baseScript);
         BubbleGenerate.Instance.allBubbleScriptsArr.Add(baseScript);
-        ArrayList tempExitArr = BubbleGenerate.Instance.GetScreenColorBubbleArr(baseScript.baseBubbleType, true);
+        BubbleGenerate.Instance.GetScreenColorBubbleArr(baseScript.baseBubbleType, true);
         BubbleGenerate.Instance.CheckAllBubbleFallOrBurst();
     }
 
@@ -418,8 +418,8 @@ public class TouchManager : MonoBehaviour
     {
         if (grayObject == null)
         {
-            GameObject tempObject = Resources.Load("Animal_Effects/liansuoEffect/PlayGrayPerfab") as GameObject;
-            grayObject = GameObject.Instantiate(tempObject) as GameObject;
+            GameObject grayPrefab = Resources.Load("Animal_Effects/liansuoEffect/PlayGrayPerfab") as GameObject;
+            grayObject = GameObject.Instantiate(grayPrefab) as GameObject;
         }
         grayObject.SetActive(true);
 

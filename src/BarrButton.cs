@@ -72,7 +72,7 @@ public class BarrButton : MonoBehaviour {
 				gray3Sp.SetActive(true);
 
 				//开启星星状态
-				int	propStarNum = tmpLevelInfo.star;	//局数0,1,2,3
+				int	starNum = tmpLevelInfo.star;	//局数0,1,2,3
 
 				//默认打开的全是灰色的
 				hight1Sp.SetActive(false);
@@ -80,14 +80,14 @@ public class BarrButton : MonoBehaviour {
 				hight3Sp.SetActive(false);
 
 				// The star count runs from 0 to 3. Any other value leaves every star gray.
-				if(propStarNum > 0){
+				if(starNum > 0){
 					//表明已经通过了关卡
-					if(propStarNum == 1){
+					if(starNum == 1){
 						hight1Sp.SetActive(true);
-					}else if(propStarNum == 2){
+					}else if(starNum == 2){
 						hight1Sp.SetActive(true);
 						hight2Sp.SetActive(true);
-					}else if(propStarNum == 3){
+					}else if(starNum == 3){
 						hight1Sp.SetActive(true);
 						hight2Sp.SetActive(true);
 						hight3Sp.SetActive(true);

@@ -59,22 +59,22 @@ public class BarrTargetScript : MonoBehaviour {
             dikuangAlphaTween.enabled = false;
             dikuangEnable = false;
         }
-        if (countTime > xiabianTime && xiakuangEnable)
+        if (countTime > xiabianTime && xiabianEnable)
         {
             xiabianPosTween.enabled = false;
-            xiakuangEnable = false;
+            xiabianEnable = false;
         }
-        if (countTime > shangbianTime && shangbianEnbale)
+        if (countTime > shangbianTime && shangbianEnable)
         {
             shangbianPosTween.enabled = false;
-            shangbianEnbale = false;
+            shangbianEnable = false;
         }
     }
 
     private bool biaotiEnable = true;
     private bool dikuangEnable = true;
-    private bool xiakuangEnable = true;
-    private bool shangbianEnbale = true;
+    private bool xiabianEnable = true;
+    private bool shangbianEnable = true;
 
     private float biaotiTime;
     private float dikuangTime;
@@ -88,7 +88,7 @@ public class BarrTargetScript : MonoBehaviour {
     IEnumerator CheckMiddleAction() { 
         // ShowMiddleDelegate fires once, on the first frame all four tweens have stopped.
         while(!isMiddle){
-            if(!biaotiEnable && !dikuangEnable && !xiakuangEnable && !shangbianEnbale){
+            if(!biaotiEnable && !dikuangEnable && !xiabianEnable && !shangbianEnable){
                 if (ShowMiddleDelegate != null)
                 {
                     ShowMiddleDelegate();
@@ -111,14 +111,14 @@ public class BarrTargetScript : MonoBehaviour {
 
         biaotiEnable = true;
         dikuangEnable = true;
-        xiakuangEnable = true;
-        shangbianEnbale = true;
+        xiabianEnable = true;
+        shangbianEnable = true;
         countTime = 0;
         StartCoroutine(CountTimeBackTween());
     }
 
     IEnumerator CountTimeBackTween() {
-        while (biaotiEnable || dikuangEnable || xiakuangEnable || shangbianEnbale) {
+        while (biaotiEnable || dikuangEnable || xiabianEnable || shangbianEnable) {
             yield return null;
         }
 

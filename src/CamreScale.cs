@@ -7,7 +7,6 @@ public class CamreScale : MonoBehaviour {
 
     void Awake()
     {
-		float screenHeight = Screen.height;
 		Camera tempCam = GetComponent<Camera>();
 		float size = tempCam.orthographicSize;	
 		float ratio = (Screen.width * 1.0f)/(Screen.height);

@@ -47,8 +47,8 @@ public class CellGiftDlg : MonoBehaviour {
 	private	void	CheckAwardState(){
 		// Saved value 2 means claimed. When nothing is saved the state is 0, and it only becomes 1
 		// (can get) once the owned stars reach limitStarNum. The value 1 is never saved.
-		string	cellIndex = constKeyStr+cellInfo.cellIndex;
-		awardState = PlayerPrefs.GetInt(cellIndex,0);
+		string	cellKey = constKeyStr+cellInfo.cellIndex;
+		awardState = PlayerPrefs.GetInt(cellKey,0);
 		if(awardState == 0){
 			if(ownStarNum >= cellInfo.limitStarNum){
 				awardState = 1;
@@ -87,8 +87,8 @@ public class CellGiftDlg : MonoBehaviour {
 		}
 
 		//接着将领取状态保存在本地
-		string	cellIndex = constKeyStr+cellInfo.cellIndex;
-		PlayerPrefs.SetInt(cellIndex,2);
+		string	cellKey = constKeyStr+cellInfo.cellIndex;
+		PlayerPrefs.SetInt(cellKey,2);
 		// Saves at once so the claim survives the app closing. GiftBox reads this same key to
 		// decide whether its box is touchable.
 		PlayerPrefs.Save();

@@ -14,9 +14,9 @@ public class ExtraInfo {
     /// Fields: level index, tutor count, speeds, ground, props, target, boss shoot time, boss shoot
     /// count. Speeds are read with dot decimals whatever the device's culture.
     /// </summary>
-    public ExtraInfo(string contens)
+    public ExtraInfo(string content)
     {
-        string[] contentArr = contens.Split(',');
+        string[] contentArr = content.Split(',');
 
         if (contentArr.Length > 0)
         {

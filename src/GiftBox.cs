@@ -35,15 +35,15 @@ public class GiftBox : MonoBehaviour {
 
 		// A stored value of 0 means the count was not yet computed, so it is recomputed over the
 		// box's level range.
-		int ownStarNumI = giftInfo.ownStarNum;
-		if(ownStarNumI == 0){
-			ownStarNumI = UserInstanse.GetInstance().GetStarNumber(giftInfo.barrBefIndex-1,giftInfo.barrEndIndex);
+		int ownStarNum = giftInfo.ownStarNum;
+		if(ownStarNum == 0){
+			ownStarNum = UserInstanse.GetInstance().GetStarNumber(giftInfo.barrBefIndex-1,giftInfo.barrEndIndex);
 		}
 
-		giftInfo.ownStarNum = ownStarNumI;
+		giftInfo.ownStarNum = ownStarNum;
 
 		// With no stars, the box is closed only while its first level is still locked.
-		if(ownStarNumI == 0){
+		if(ownStarNum == 0){
 			LevelInfo currBarrInfo = UserInstanse.GetInstance().GetBarrInfoByIndex(giftInfo.barrBefIndex-1);
 			if(currBarrInfo.open == 0){
 				giftBoxState = 0;
@@ -57,9 +57,9 @@ public class GiftBox : MonoBehaviour {
 				StarCellInfo	tmpCellInfo = Configuration.GetCellGiftInfo(giftInfo.awardIndexArr[i]);
 				// Any reward cell that has been reached but is not saved as 2 makes the box
 				// touchable.
-				if(tmpCellInfo.limitStarNum <= ownStarNumI){
-					string	cellIndex = CellGiftDlg.constKeyStr + tmpCellInfo.cellIndex;
-					int tmpState = PlayerPrefs.GetInt(cellIndex,0);
+				if(tmpCellInfo.limitStarNum <= ownStarNum){
+					string	cellKey = CellGiftDlg.constKeyStr + tmpCellInfo.cellIndex;
+					int tmpState = PlayerPrefs.GetInt(cellKey,0);
 					if(tmpState != 2){
 						giftBoxState = 2;
 						break;

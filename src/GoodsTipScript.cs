@@ -5,7 +5,7 @@ public class GoodsTipScript : MonoBehaviour {
 
     public UILabel labelTip;
     public UISprite propSprite;
-    private int countTime = 0;
+    private int frameCount = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -14,16 +14,16 @@ public class GoodsTipScript : MonoBehaviour {
 
     private float speed = 100.0f;
 
-    public void StepTipContext(string conent) {
-        StartCoroutine(ShowGoodsTip(conent));
+    public void StepTipContext(string content) {
+        StartCoroutine(ShowGoodsTip(content));
     
     }
 
-    IEnumerator ShowGoodsTip(string conent) {
+    IEnumerator ShowGoodsTip(string content) {
         yield return new WaitForSeconds(0.01f);
 
         // Needs exactly "spriteName,text", and anything else destroys the tip.
-        string[] items = conent.Split(',');
+        string[] items = content.Split(',');
         if (items != null && items.Length == 2) {
             propSprite.spriteName = items[0];
 
@@ -40,8 +40,8 @@ public class GoodsTipScript : MonoBehaviour {
 	void Update () {
         // Rises by speed per second for 30 frames, then removes itself. At 60 fps this takes 0.5 s
         // and covers about 50 units.
-        if (countTime < 30) {
-            countTime++;
+        if (frameCount < 30) {
+            frameCount++;
             Vector3 v = transform.localPosition;
             Vector3 vec = new Vector3(v.x, v.y + speed * Time.deltaTime, v.z);
             transform.localPosition = vec;

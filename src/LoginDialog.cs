@@ -31,14 +31,14 @@ public class LoginDialog : MonoBehaviour {
 		tipAwardSp.SetActive(false);
 	}
 
-	public	void	ShowAwardEffect(string	file){
+	public	void	ShowAwardEffect(string	spriteName){
 		StopCoroutine("ShowContineAwardEffect");
-		StartCoroutine("ShowContineAwardEffect", file);
+		StartCoroutine("ShowContineAwardEffect", spriteName);
 	}
 
-	IEnumerator	ShowContineAwardEffect(string	file){
+	IEnumerator	ShowContineAwardEffect(string	spriteName){
 		awardEffect.SetActive(true);
-		awardSprite.spriteName = file;
+		awardSprite.spriteName = spriteName;
 		yield return new WaitForSeconds(2.0f);
 		awardEffect.SetActive(false);
 	}

@@ -115,18 +115,18 @@ public class ManagerPool : MonoBehaviour {
     #region 关卡过关后，气泡高亮时光圈效果，光晕效果
     private List<GameObject> winBurstEffectList;
     private int winBurstIndex = 0;
-    private int winBrustCount = 40;
+    private int winBurstCount = 40;
 
     private void LoadWinBurstEffectObject() {
         if (winBurstEffectList == null) {
-            winBurstEffectList = new List<GameObject>(winBrustCount);
+            winBurstEffectList = new List<GameObject>(winBurstCount);
             GameObject winBurstObj = Resources.Load("Animal_Effects/guangquanEffect/WinBurstEffectPerfab") as GameObject;
 
-            for (int i = 0; i < winBrustCount; i++) {
-                GameObject winBrustEffect = Instantiate(winBurstObj) as GameObject;
-                winBrustEffect.transform.parent = myTransform;
-                winBrustEffect.SetActive(false);
-                winBurstEffectList.Add(winBrustEffect);
+            for (int i = 0; i < winBurstCount; i++) {
+                GameObject winBurstEffect = Instantiate(winBurstObj) as GameObject;
+                winBurstEffect.transform.parent = myTransform;
+                winBurstEffect.SetActive(false);
+                winBurstEffectList.Add(winBurstEffect);
             }
         }
     }
@@ -137,7 +137,7 @@ public class ManagerPool : MonoBehaviour {
     public GameObject GetWinBurstObject() {
         GameObject winBurstObj = null;
 
-        if (winBurstIndex >= winBrustCount) {
+        if (winBurstIndex >= winBurstCount) {
             winBurstIndex = 0;
         }
 

@@ -1,8 +1,5 @@
 using UnityEngine; 
 using System.Collections;
-
-using UnityEngine; 
-using System.Collections;
 using System.Collections.Generic;
 [SerializeField]
 public class MoveRule : MonoBehaviour {
@@ -49,7 +46,7 @@ public class MoveRule : MonoBehaviour {
         float distance = Vector3.Distance(transform.position, targetPos);
         // Each 0.73 units from the hit point adds one delayedTime of wait, so the wobble spreads
         // outward. With the defaults, 2.2 units gives 3 steps and 0.15 s.
-        int times = (int)(distance / 0.73f);
+        int times = (int)(distance / BubbleGenerate.bubble_width);
         yield return new WaitForSeconds(times * CollideParam.Instance.delayedTime);
 		float moveTime = CollideParam.Instance.moveTime;
 		float perTime = CollideParam.Instance.perTime;
@@ -58,7 +55,6 @@ public class MoveRule : MonoBehaviour {
 		// With the defaults, 2 cycles over 0.15 s gives about 41.9 rad/s. Each 0.01 s step then
 		// adds about 0.42 rad.
 		float addRadian = Mathf.PI * CollideParam.Instance.cycleTimes / moveTime;
-		float perCycleTime = moveTime / (float) CollideParam.Instance.cycleTimes;
 		float perCutAmp = amplitude / moveTime;
 		float coutTime = 0;
 		

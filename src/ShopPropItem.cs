@@ -17,15 +17,15 @@ public class ShopPropItem : MonoBehaviour
 		// The index is the name after its first four characters, e.g. "Item3" gives 3. Shorter or
 		// non-numeric names throw.
 		string indexString = gameObject.name.Substring(4);
-		int indexClose = int.Parse(indexString);
+		int index = int.Parse(indexString);
     
         if (isPropList)
         {
-		    itemInfo = Configuration.Instance.GetShopPropInfoByIndex(indexClose);
+		    itemInfo = Configuration.Instance.GetShopPropInfoByIndex(index);
         }
         else
         {
-            itemInfo = Configuration.Instance.GetShopMoneyInfoByIndex(indexClose);
+            itemInfo = Configuration.Instance.GetShopMoneyInfoByIndex(index);
         }
 		// Entries with no configuration, or with itemShow 0, remove themselves from the list.
 		if (itemInfo == null || itemInfo.itemShow == 0)
